@@ -1,0 +1,25 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DebugPanelController : MonoBehaviour
+{
+    public void DoubleTime()
+    {
+        var gameData = Archon.Instance == null ? null : Archon.Instance.GameData;
+    }
+    
+    public void ResetTime()
+    {
+        var gameData = Archon.Instance == null ? null : Archon.Instance.GameData;
+    }
+
+    public void Close()
+    {
+        gameObject.SetActive(false);
+    }
+
+    public void Show()
+    {
+        gameObject.SetActive(true);
+    }
+}

@@ -1,0 +1,228 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class GameDataOld1
+{
+    // Data versioning
+    public float Version = 1.0f;
+
+    // Some options
+    public bool AdsEnabled = true;
+    public bool MusicOn    = true;
+    public bool AudioOn    = true;
+
+    // Saved
+    public bool FirstRun = true;
+    public bool FirstUpgradeShown = false;
+    public bool FirstModShown = false;
+    public double LifetimeCookies = 0;
+    public double LifetimeCookiesSpent = 0;
+    public double LifetimeCookiesTapped = 0;
+    public float CoinBalance = 0;
+    public int   CurrentEvolution = 0;
+    public float PlayTime = 0;
+    public List<float>  PowerupTimers = new List<float>();
+    public List<bool>   AchievementUnlocks = new List<bool>();
+    public DateTime     SaveTime;
+    public DateTime     BonusTime = DateTime.Now;
+
+    public bool LoggedInBefore;
+    public double TotalCookies;
+    public double Cookies;
+    public double TappedCookies;
+    public double SpentCookies;
+    public double CookieMultiplier=1;
+    public int PowerupsUsed = 0;
+    public int Curses = 0;
+    public int Blessings = 0;
+    public List<int>    ItemCounts = new List<int>();
+    public List<bool>   ItemUnlocks = new List<bool>();
+    public List<double> ItemCookiesProduced = new List<double>();
+    public List<int>    Upgrades = new List<int>(); // Max Upgrade Level per item
+    public List<int>    UpgradeStates = new List<int>(); // 0: Locked 1: Unlocked 2: Purchased
+    public List<int>    ModStates = new List<int>();
+    public List<RandomEventsManager.RandomEventProgress> RandomEvents = new List<RandomEventsManager.RandomEventProgress>();
+
+    public void New()
+    {
+        for (int i = 0; i < ItemsManager.MAX_ITEMS; ++i)
+        {
+            ItemCounts.Add(0);
+            Upgrades.Add(-1);
+            ItemUnlocks.Add(false);
+            ItemCookiesProduced.Add(0);
+        }
+
+        int upgrade_count = UpgradesManager.GetUpgradesCount();
+        for (int i = 0; i < upgrade_count; ++i)
+        {
+            UpgradeStates.Add(0);
+        }
+
+        int max_mods = ModsManager.GetMaxMods();
+        for (int i = 0; i < max_mods; ++i)
+        {
+            ModStates.Add(0);
+        }
+
+        int max_powerups = PowerupsManager.GetMaxPowerups();
+        for (int i = 0; i < max_powerups; ++i)
+        {
+            PowerupTimers.Add(0);
+        }
+
+        int achs_count = AchsManager.GetAchievementsCount();
+        for (int i = 0; i < achs_count; ++i)
+        {
+            AchievementUnlocks.Add(false);
+        }
+    }
+
+    public void FixLists()
+    {
+        int dif = 13 - ItemCounts.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                ItemCounts.Add(0);
+            }
+        }
+
+        dif = 13 - ItemUnlocks.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                ItemUnlocks.Add(false);
+            }
+        }
+
+        dif = 13 - ItemCookiesProduced.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                ItemCookiesProduced.Add(0);
+            }
+        }
+
+        int upgrade_count = UpgradesManager.GetUpgradesCount();
+        dif = upgrade_count - Upgrades.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                Upgrades.Add(0);
+            }
+        }
+
+        dif = upgrade_count - UpgradeStates.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                UpgradeStates.Add(0);
+            }
+        }
+
+        int max_mods = ModsManager.GetMaxMods();
+        dif = max_mods - ModStates.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                ModStates.Add(0);
+            }
+        }
+
+        int max_powerups = PowerupsManager.GetMaxPowerups();
+        dif = max_powerups -PowerupTimers.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                PowerupTimers.Add(0);
+            }
+        }
+
+        int achs_count = AchsManager.GetAchievementsCount();
+        dif = achs_count - AchievementUnlocks.Count;
+        if (dif > 0)
+        {
+            for (int i = 0; i < dif; ++i)
+            {
+                AchievementUnlocks.Add(false);
+            }
+        }
+    }
+
+    public int GetUpgradeLevel(int item)
+    {
+        return Upgrades[item];
+    }
+
+    public void IncreaseItemCount(int index, int add)
+    {
+        ItemCounts[index] += add;
+    }
+
+    public void Reset()
+    {
+        TotalCookies      = 0;
+        Cookies           = 0;
+        TappedCookies     = 0;
+        CookieMultiplier  = 1;
+        SpentCookies      = 0;
+        PowerupsUsed      = 0;
+        Curses            = 0;
+        Blessings         = 0;
+
+        for (int i = 0; i < ItemsManager.MAX_ITEMS; ++i)
+        {
+            ItemCounts[i]          = 0;
+            Upgrades[i]            = -1; // !! hard coded upgrades
+            ItemUnlocks[i]         = false;
+            ItemCookiesProduced[i] = 0;
+        }
+
+        int max_upgrades = UpgradesManager.GetUpgradesCount();
+        for (int i = 0; i < max_upgrades; ++i)
+        {
+            UpgradeStates[i] = 0;
+        }
+
+        int max_mods = ModsManager.GetMaxMods();
+        for (int i = 0; i < max_mods; ++i)
+        {
+            ModStates[i] = 0;
+        }
+
+        RandomEvents.Clear();
+    }
+
+    public void GiveAll()
+    {
+
+        for (int i = 0; i < ItemsManager.MAX_ITEMS; ++i)
+        {
+            ItemCounts[i] = 1000;
+            Upgrades[i] = 8; // !! hard coded upgrades
+            ItemUnlocks[i] = true;
+            ItemCookiesProduced[i] = 0;
+        }
+
+        int max_upgrades = UpgradesManager.GetUpgradesCount();
+        for (int i = 0; i < max_upgrades; ++i)
+        {
+            UpgradeStates[i] = 2;
+        }
+
+        int max_mods = ModsManager.GetMaxMods();
+        for (int i = 0; i < max_mods; ++i)
+        {
+            ModStates[i] = 2;
+        }
+    }
+}
