@@ -6,11 +6,13 @@ public class DebugPanelController : MonoBehaviour
     public void DoubleTime()
     {
         var gameData = Archon.Instance == null ? null : Archon.Instance.GameData;
+        Time.timeScale = 2.0f;
     }
     
     public void ResetTime()
     {
         var gameData = Archon.Instance == null ? null : Archon.Instance.GameData;
+        Time.timeScale = 1.0f;
     }
 
     public void Close()

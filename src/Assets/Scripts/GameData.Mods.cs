@@ -16,26 +16,41 @@ public enum eMod
     DIYGrandma,
     CyclingGrandma,
     NuclearGrandma,
+    NuclearNaans = NuclearGrandma,
     FusionGrandma,
     ReturnedGrandma,
     TeleportingGrandma,
+    TeleportingNaans = TeleportingGrandma,
     DecarbGrandma,
 
     Tree1,
+    TreebineTrees = Tree1,
     Tree2,
+    AlienTrees = Tree2,
     Tree3,
+    TreeportationTrees = Tree3,
 
     Coder1,
+    AtomicCoders = Coder1,
     Coder2,
+    QuantumCoding = Coder2,
     Coder3,
+    AlienCoders = Coder3,
     Coder4,
+    LateOptimisationCoders = Coder4,
     Coder5,
+    PetabyteUpgrade = Coder5,
 
     Recycle1,
+    RecycledParts = Recycle1,
     SolarPanel1,
+    ExternalLighting = SolarPanel1,
     Insulation1,
+    Fusulation = Insulation1,
     Insulation2,
+    DominatingInsulations = Insulation2,
     Mothership1,
+    WizIKUpgrade = Mothership1,
 
     Cookie1,
     Cookie2,
@@ -87,9 +102,17 @@ public enum eMod
     Cookie48,
     Cookie49,
     Cookie50,
+    HazlenutCookies = Cookie50,
 
     Moon1,
     Moon2,
 
     Max
+}
+
+public enum eModState
+{
+    Locked = 0,
+    Unlocked,
+    Purchased
 }

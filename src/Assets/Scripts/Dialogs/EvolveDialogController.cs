@@ -24,12 +24,12 @@ public class EvolveDialogController : DialogController {
 	public void UpdatePowerupButton() {
         GameData gameData = Archon.Instance.GameData;
 
-        if (gameData.PowerupTimers[(int)ePowerup.Protection] == -100f ||
-		    gameData.PowerupTimers[(int)ePowerup.Insurance] == -100f) {
-			if (gameData.PowerupTimers[(int)ePowerup.Protection] == -100f) {
+        if (gameData.PowerupTimers[(int)ePowerup.EvolutionProtection] == -100f ||
+		    gameData.PowerupTimers[(int)ePowerup.EvolutionInsurance] == -100f) {
+			if (gameData.PowerupTimers[(int)ePowerup.EvolutionProtection] == -100f) {
 				ProtectedShield.SetActive(true);
 				InsuranceShield.SetActive(false);
-			} else if (gameData.PowerupTimers[(int)ePowerup.Insurance] == -100f) {
+			} else if (gameData.PowerupTimers[(int)ePowerup.EvolutionInsurance] == -100f) {
 				ProtectedShield.SetActive(false);
 				InsuranceShield.SetActive(true);
 			}
@@ -56,9 +56,9 @@ public class EvolveDialogController : DialogController {
 				text += "You have earned enough cookies to evolve your cookie mastery to the next level. ";
 			}
 
-			if (gameData.PowerupTimers[(int)ePowerup.Protection] == -100f) {
+			if (gameData.PowerupTimers[(int)ePowerup.EvolutionProtection] == -100f) {
 				text += "All of your banked cookies are protected. ";
-			} else if (gameData.PowerupTimers[(int)ePowerup.Insurance] == -100f) {
+			} else if (gameData.PowerupTimers[(int)ePowerup.EvolutionInsurance] == -100f) {
 				text += "30% of your banked cookies are protected, but you will lose the rest to evolve. ";
 			} else {
 				text += "You will lose all of your banked cookes to evolve. ";

@@ -22,7 +22,7 @@ public class RandomEventsManager {
     {
         public int ID = 0;
         public int Chance = 0;
-        public eItem Target = eItem.MAX_ITEM;
+        public eItem Target = eItem.Max;
         public float Effect = 0f;
         public string Name = "";
         public string Description = "";

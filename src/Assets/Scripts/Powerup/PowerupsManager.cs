@@ -125,27 +125,27 @@ public class PowerupsManager
         GameData data = Archon.Instance.GameData;
 
         double mult = 1.0f;
-        if (data.PowerupTimers[(int)PowerupIndex.COOKIE_DUST] > 0)
+        if (data.PowerupTimers[(int)ePowerup.CookieDust] > 0)
         {
             mult *= 2.0f;
         }
 
-        if (data.PowerupTimers[(int)PowerupIndex.FAIRY_DUST] > 0)
+        if (data.PowerupTimers[(int)ePowerup.FairyDust] > 0)
         {
             mult *= 3.0f;
         }
 
-        if (data.PowerupTimers[(int)PowerupIndex.STAR_DUST] > 0)
+        if (data.PowerupTimers[(int)ePowerup.StarDust] > 0)
         {
             mult *= 6.0f;
         }
 
-        if (data.PowerupTimers[(int)PowerupIndex.TIME_COOKIE] > 0)
+        if (data.PowerupTimers[(int)ePowerup.TimeCookie] > 0)
         {
             mult *= 2.0f;
         }
 
-        if (data.PowerupTimers[(int)PowerupIndex.FORTUNE_COOKIE] > 0)
+        if (data.PowerupTimers[(int)ePowerup.FortuneCookie] > 0)
         {
             mult *= 6.0f;
         }
@@ -163,12 +163,12 @@ public class PowerupsManager
         GameData data = Archon.Instance.GameData;
 
         float mult = 1.0f;
-        if (data.PowerupTimers[(int)PowerupIndex.TIME_BOMB] > 0)
+        if (data.PowerupTimers[(int)ePowerup.TimeBomb] > 0)
         {
             mult *= 2.0f;
         }
 
-        if (data.PowerupTimers[(int)PowerupIndex.TIME_CHAOS] > 0)
+        if (data.PowerupTimers[(int)ePowerup.TimeChaos] > 0)
         {
             mult *= 11.0f;
         }

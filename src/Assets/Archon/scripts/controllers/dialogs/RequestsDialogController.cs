@@ -53,7 +53,7 @@ public class RequestsDialogController : DialogController
         }
     }
 
-    public void Load(Action<bool> done_callback)
+    public void Load(Action<bool> done_callback = null)
     {
         FacebookManager fm = Archon.Instance.FacebookManager;
         GameData gd = Archon.Instance.GameData;

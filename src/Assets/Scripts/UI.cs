@@ -1,0 +1,4 @@
+// The game's UI namespace, named by the usings of FacebookManager and DataServer
+namespace UI
+{
+}
