@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Facebook.Unity;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using Xunit;
+
+// The engine, the save and the sign-in are shared state: the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// A fresh run of the game through the scenes the example builds, with a save file of its own.
+public abstract class GameTest : IDisposable
+{
+    protected readonly Player Player = new Player();
+    protected readonly IList<string> FirstScreen;
+
+    protected GameTest()
+    {
+        PlayerPrefs.FilePath = Path.GetTempFileName();
+        File.Delete(PlayerPrefs.FilePath);
+        UnityPurchasing.StorePays = false;
+        FB.Reset();
+        Scenes.Register();
+        FirstScreen = Player.Start();
+    }
+
+    protected GameData Data
+    {
+        get { return Archon.Instance.GameData; }
+    }
+
+    protected GameController Game
+    {
+        get { return Camera.main.GetComponent<GameController>(); }
+    }
+
+    // Plays the commands in turn; fails on any error the game raised, and returns all they showed.
+    protected List<string> Play(params string[] commands)
+    {
+        List<string> shown = new List<string>();
+        foreach (string command in commands)
+        {
+            shown.AddRange(Player.Execute(command));
+        }
+        Assert.DoesNotContain(shown, line => line.StartsWith("! "));
+        return shown;
+    }
+
+    public virtual void Dispose()
+    {
+        PlayerLoop.Reset();
+        UnityPurchasing.StorePays = false;
+        File.Delete(PlayerPrefs.FilePath);
+    }
+}
