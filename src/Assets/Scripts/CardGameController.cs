@@ -72,7 +72,7 @@ public class CardGameController : DialogController
 		CardController cc = Cards[which].GetComponent<CardController>();
 		cc.Set(available[awarded]);
 		
-		GameController.BuyItem((int)available[awarded]);
+		GameController.BuyItem((int)available[awarded], 1, false);
 		Archon.Instance.SaveGame();
 
 		Utils.RunAfterDelay(this, 2, () => {
