@@ -63,7 +63,7 @@ public class HiLoGameController : DialogController
             Finished(true);
         }
 
-        if (chosen <= LastChosen)
+        else if (chosen <= LastChosen)
         {
             Finished(false);
         }
@@ -90,7 +90,7 @@ public class HiLoGameController : DialogController
             Finished(true);
         }
 
-        if (chosen >= LastChosen)
+        else if (chosen >= LastChosen)
         {
             Finished(false);
         }
