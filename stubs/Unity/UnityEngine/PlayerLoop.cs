@@ -234,14 +234,11 @@ namespace UnityEngine
 
         static void RunDestroyQueue()
         {
-            if (_DestroyQueue.Count == 0) return;
-            var due = new List<Object>();
-            for (int i = _DestroyQueue.Count - 1; i >= 0; i--)
-            {
-                if (_DestroyQueue[i].time > Time._Time + 1e-9) continue;
-                due.Insert(0, _DestroyQueue[i].obj);
-                _DestroyQueue.RemoveAt(i);
-            }
+            List<Object> due = null;
+            foreach ((Object obj, double time) in _DestroyQueue)
+                if (time <= Time._Time + 1e-9) (due ??= new List<Object>()).Add(obj);
+            if (due == null) return;
+            _DestroyQueue.RemoveAll(d => d.time <= Time._Time + 1e-9);
             foreach (Object o in due) DestroyNow(o);
         }
 
