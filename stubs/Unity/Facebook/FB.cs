@@ -99,6 +99,11 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL = null, string contentTitle = "", string contentDescription = "", Uri photoURL = null, FacebookDelegate<IShareResult> callback = null)
         {
             Result result = IsLoggedIn ? _Graph.Share() : new Result("User is not logged in");
+            // The share dialog: what is posted goes to stdout, as Application.OpenURL prints its page
+            if (result.Error == null)
+            {
+                Console.WriteLine("ShareLink " + contentURL + " " + contentTitle + ": " + contentDescription);
+            }
             if (callback != null)
             {
                 callback(result);
