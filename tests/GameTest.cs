@@ -15,6 +15,7 @@ public abstract class GameTest : IDisposable
 {
     protected readonly Player Player = new Player();
     protected readonly IList<string> FirstScreen;
+    readonly StringWriter _Log = new StringWriter();
 
     protected GameTest()
     {
@@ -22,8 +23,10 @@ public abstract class GameTest : IDisposable
         File.Delete(PlayerPrefs.FilePath);
         UnityPurchasing.StorePays = false;
         FB.Reset();
+        Console.SetError(_Log);
         Scenes.Register();
         FirstScreen = Player.Start();
+        Assert.DoesNotContain("Exception", _Log.ToString());
     }
 
     protected GameData Data
@@ -36,7 +39,7 @@ public abstract class GameTest : IDisposable
         get { return Camera.main.GetComponent<GameController>(); }
     }
 
-    // Plays the commands in turn; fails on any error the game raised, and returns all they showed.
+    // Plays the commands in turn; fails on any error the game raised or logged, and returns all they showed.
     protected List<string> Play(params string[] commands)
     {
         List<string> shown = new List<string>();
@@ -45,6 +48,7 @@ public abstract class GameTest : IDisposable
             shown.AddRange(Player.Execute(command));
         }
         Assert.DoesNotContain(shown, line => line.StartsWith("! "));
+        Assert.DoesNotContain("Exception", _Log.ToString());
         return shown;
     }
 
