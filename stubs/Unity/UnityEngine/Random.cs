@@ -1,44 +1,25 @@
-// Stand-in for the Unity engine (UnityEngine.Random): Unity's xorshift128 generator.
+// Stand-in for the Unity engine (UnityEngine.Random): a seeded generator of ranges.
 namespace UnityEngine
 {
     public static class Random
     {
-        static uint _X, _Y, _Z, _W;
-
-        static Random()
-        {
-            InitState(System.Environment.TickCount);
-        }
+        static System.Random _Random = new System.Random();
 
         public static void InitState(int seed)
         {
-            _X = (uint)seed;
-            _Y = _X * 1812433253u + 1;
-            _Z = _Y * 1812433253u + 1;
-            _W = _Z * 1812433253u + 1;
+            _Random = new System.Random(seed);
         }
-
-        static uint Next()
-        {
-            uint t = _X ^ (_X << 11);
-            _X = _Y;
-            _Y = _Z;
-            _Z = _W;
-            _W = _W ^ (_W >> 19) ^ t ^ (t >> 8);
-            return _W;
-        }
-
-        static float Value => (Next() & 0x7FFFFF) / (float)0x7FFFFF;
 
         // Whole numbers: max is excluded.
         public static int Range(int min, int max)
         {
-            if (min == max) return min;
-            if (min < max) return (int)(min + Next() % (uint)(max - min));
-            return (int)(min - Next() % (uint)(min - max));
+            return min <= max ? _Random.Next(min, max) : _Random.Next(max + 1, min + 1);
         }
 
         // Real numbers: max is included.
-        public static float Range(float min, float max) => min + (max - min) * Value;
+        public static float Range(float min, float max)
+        {
+            return min + (max - min) * (_Random.Next(0x1000000 + 1) / (float)0x1000000);
+        }
     }
 }
