@@ -1,0 +1,153 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using Facebook.Unity;
+using Xunit;
+
+public class SocialJobsTests : GameTest
+{
+    static readonly string Friends = "\"friends\": [ { \"id\": \"2\", \"name\": \"Ann\", \"score\": " + Utils.CompressScore(2e6)
+        + " }, { \"id\": \"3\", \"name\": \"Bob\", \"score\": " + Utils.CompressScore(100) + " } ]";
+
+    // Restarts the game with the sign-in graph read from this JSON.
+    void UseGraph(string json)
+    {
+        string file = Path.GetTempFileName();
+        string before = Environment.GetEnvironmentVariable("FB_GRAPH_FILE");
+        File.WriteAllText(file, json);
+        Environment.SetEnvironmentVariable("FB_GRAPH_FILE", file);
+        FB.Reset();
+        Environment.SetEnvironmentVariable("FB_GRAPH_FILE", before);
+        File.Delete(file);
+        Player.Start();
+    }
+
+    // The app requests the signed-in player has sent, as "to:data".
+    static List<string> Sent()
+    {
+        object graph = typeof(FB).GetField("_Graph", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        IEnumerable<object> requests = (IEnumerable<object>)graph.GetType().GetField("_Requests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
+        return requests.Where(r => Field(r, "From") == AccessToken.CurrentAccessToken.UserId).Select(r => Field(r, "To") + ":" + Field(r, "Data")).ToList();
+    }
+
+    static string Field(object o, string name)
+    {
+        return (string)o.GetType().GetField(name).GetValue(o);
+    }
+
+    IEnumerable<string> Rows()
+    {
+        return Game.RequestsDialog.Content.GetComponentsInChildren<RequestController>().Select(r => r.Name.text);
+    }
+
+    void Login()
+    {
+        Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+    }
+
+    // Job 27: Facebook login and the login award
+    [Fact]
+    public void LoginGivesTheAward()
+    {
+        Assert.Contains("FacebookRemindDialog opened", FirstScreen);
+        List<string> shown = Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        Assert.Contains("FacebookRemindDialog closed", shown);
+        Assert.Contains("[CookieCounter] 500", shown);
+        Assert.Equal(10f, Data.CoinBalance);
+        Assert.InRange(Data.PowerupTimers[(int)ePowerup.CookieApprentice], 119f, 120f);
+        Assert.True(Data.LoggedInBefore);
+        Assert.True(Game.SocialDialog.LoggedInPanel.activeSelf);
+        Assert.False(Game.SocialDialog.LoginPanel.activeSelf);
+    }
+
+    // Job 27 rule: the award comes once; a second login, and the next start signing in again, give nothing
+    [Fact]
+    public void LoginAwardIsGivenOnce()
+    {
+        Assert.Contains("FacebookRemindDialog closed", Play("IntroDialog.Show 0", "FacebookRemindDialog.LoginPressed"));
+        Play("GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        FB.Reset();
+        IList<string> restart = Player.Start();
+        Assert.True(FB.IsLoggedIn);
+        Assert.DoesNotContain("FacebookRemindDialog opened", restart);
+        Assert.Equal(10f, Data.CoinBalance);
+        Assert.Equal(500.0, Data.Cookies, 3);
+        Assert.Equal(1, Data.PowerupsUsed);
+    }
+
+    // Job 28: your posted score ranked among the friends' scores
+    [Fact]
+    public void LeaderboardRanksYourScoreAmongFriends()
+    {
+        UseGraph("{ " + Friends + " }");
+        Login();
+        Data.LifetimeCookies = 5000;
+        List<string> shown = Play("SocialDialog.ViewLeaderboardButtonPressed");
+        Assert.Contains("LeaderboardDialog opened", shown);
+        Assert.Contains("[Prefab#0/Name] Ann", shown);
+        Assert.Contains("[Prefab#0/Position] 1st", shown);
+        Assert.Contains("[Prefab#0/Score] " + Utils.NumberToString(2e6), shown);
+        Assert.Contains("[Prefab#1/Name] Cookie Player", shown);
+        Assert.Contains("[Prefab#1/Position] 2nd", shown);
+        Assert.Contains("[Prefab#1/Score] " + Utils.NumberToString(5000), shown);
+        Assert.Contains("[Prefab#2/Name] Bob", shown);
+        Assert.Contains("[Prefab#2/Position] 3rd", shown);
+    }
+
+    // Job 29: list the gifts and accept one: cookie shower, friend cookies, the gift counter
+    [Fact]
+    public void AcceptingAGiftStartsACookieShowerAndGivesFriendCookies()
+    {
+        UseGraph("{ " + Friends + ", \"requests\": [ { \"from\": \"2\", \"message\": \"A shower for you\", \"data\": \"freecookies1\" }, "
+            + "{ \"from\": \"3\", \"message\": \"Another\", \"data\": \"freecookies1\" } ] }");
+        Login();
+        Assert.Equal("2", Game.GiftsAvailableCount[0].text);
+        List<string> list = Play("SocialDialog.GiftButtonPressed");
+        Assert.Contains("[Prefab#0/Name] Ann", list);
+        Assert.Contains("[Prefab#0/Message] A shower for you", list);
+        Assert.Contains("[Prefab#1/Name] Bob", list);
+        Data.ItemCounts[0] = 10;
+        Game.RecalculateCPS();
+        double cps = Game.CPS, cookies = Data.Cookies;
+        Assert.True(cps > 0);
+        List<string> shown = Play("Prefab#0.AcceptPressed");
+        Assert.Contains("[ExtraNotificationDialog/Message] Ann sent you a cookie shower, catch the cookies before they escape!", shown);
+        Assert.Equal(21, Game.Canvas.GetComponentsInChildren<CookieShowerController>().Length);
+        Assert.InRange(Data.Cookies - cookies, 60 * cps, 61 * cps);
+        Assert.Equal("1", Game.GiftsAvailableCount[0].text);
+        Assert.Equal(new[] { "Bob" }, Rows());
+        Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
+        Assert.Equal(new[] { "Bob" }, Rows());
+    }
+
+    // Job 29: send a boost to the friends, then not again within 4 hours
+    [Fact]
+    public void ABoostIsSentOncePerFourHours()
+    {
+        UseGraph("{ " + Friends + " }");
+        Login();
+        List<string> shown = Play("SocialDialog.GiftButtonPressed");
+        Assert.Contains("[RequestsDialog/GiftButtonText] Send Boost", shown);
+        Assert.Contains("[RequestsDialog/GiftButtonText] Send Soon", Play("RequestsDialog.SendBoostPressed"));
+        Assert.Equal(new[] { "2:freecookies1", "3:freecookies1" }, Sent());
+        Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
+        Assert.False(Game.RequestsDialog.GiftButton.interactable);
+        Assert.Equal("Send Soon", Game.RequestsDialog.GiftButtonText.text);
+        Data.Options["last_gift"] -= 4;
+        Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
+        Assert.True(Game.RequestsDialog.GiftButton.interactable);
+        Assert.Equal("Send Boost", Game.RequestsDialog.GiftButtonText.text);
+    }
+
+    // Job 30: invite reaches the SDK's app request with the friends
+    [Fact]
+    public void InviteReachesTheFriends()
+    {
+        UseGraph("{ " + Friends + " }");
+        Login();
+        Play("SocialDialog.InviteButtonPressed");
+        Assert.Equal(new[] { "2:", "3:" }, Sent());
+    }
+}
