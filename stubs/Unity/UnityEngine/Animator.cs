@@ -7,6 +7,7 @@ namespace UnityEngine
     public class AnimationClip : Object
     {
         public float length;
+        internal string _EndEvent;
     }
 
     public struct AnimatorClipInfo
@@ -17,19 +18,16 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         static Dictionary<string, AnimationClip> _Clips = new Dictionary<string, AnimationClip>();
-        static Dictionary<string, string> _EndEvents = new Dictionary<string, string>();
 
         public float speed = 1f;
         string _State;
         float _Time;
         bool _Ended;
-        HashSet<string> _Triggers = new HashSet<string>();
 
         // The animation assets: a clip of that name lasts length seconds and, if given, ends by sending endEvent.
         public static void RegisterClip(string clip, float length, string endEvent = null)
         {
-            _Clips[clip] = new AnimationClip { name = clip, length = length };
-            _EndEvents[clip] = endEvent;
+            _Clips[clip] = new AnimationClip { name = clip, length = length, _EndEvent = endEvent };
         }
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
@@ -45,15 +43,12 @@ namespace UnityEngine
             _Ended = false;
         }
 
+        // A trigger starts the registered clip of that name, standing for the controller's transition
         public void SetTrigger(string name)
         {
             if (_Clips.ContainsKey(name))
             {
                 Play(name, -1, 0f);
-            }
-            else
-            {
-                _Triggers.Add(name);
             }
         }
 
@@ -78,10 +73,9 @@ namespace UnityEngine
             if (_Time >= clip.length)
             {
                 _Ended = true;
-                string endEvent = _EndEvents[_State];
-                if (endEvent != null)
+                if (clip._EndEvent != null)
                 {
-                    gameObject.SendMessage(endEvent);
+                    gameObject.SendMessage(clip._EndEvent);
                 }
             }
         }
