@@ -106,23 +106,23 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
-            var args = new object[] { paused };
-            foreach (GameObject go in _Objects.ToArray())
-            {
-                if (go._Destroyed || !go.activeInHierarchy) continue;
-                foreach (Component c in go._Components.ToArray())
-                    if (c is MonoBehaviour && c._Messages.OnApplicationPause != null) Call(c, c._Messages.OnApplicationPause, args);
-            }
+            Broadcast(m => m.OnApplicationPause, new object[] { paused });
         }
 
         internal static void Quit()
         {
             QuitRequested = true;
+            Broadcast(m => m.OnApplicationQuit, null);
+        }
+
+        // Sends an application message to every MonoBehaviour of the active objects.
+        static void Broadcast(Func<Messages, MethodInfo> message, object[] args)
+        {
             foreach (GameObject go in _Objects.ToArray())
             {
                 if (go._Destroyed || !go.activeInHierarchy) continue;
                 foreach (Component c in go._Components.ToArray())
-                    if (c is MonoBehaviour && c._Messages.OnApplicationQuit != null) Call(c, c._Messages.OnApplicationQuit, null);
+                    if (c is MonoBehaviour && message(c._Messages) != null) Call(c, message(c._Messages), args);
             }
         }
 
