@@ -5,18 +5,16 @@ namespace UnityEngine
 {
     public enum RuntimePlatform
     {
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        LinuxPlayer = 13,
-        WebGLPlayer = 17,
+        LinuxPlayer,
+        WebGLPlayer,
     }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
 
-        public static RuntimePlatform platform =>
-            OperatingSystem.IsWindows() ? RuntimePlatform.WindowsPlayer : OperatingSystem.IsMacOS() ? RuntimePlatform.OSXPlayer : RuntimePlatform.LinuxPlayer;
+        // A desktop player, never the WebGL one
+        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 
         public static void OpenURL(string url) => Console.WriteLine("OpenURL " + url);
 
