@@ -22,6 +22,7 @@ namespace UnityEngine
         internal static int _Frame;
         internal static int _Deferring;
         static bool _Compact;
+        static bool _Paused;
 
         public static IEnumerable<GameObject> Roots
         {
@@ -40,8 +41,10 @@ namespace UnityEngine
             for (int i = 0; i < frames; i++) Frame();
         }
 
+        // A paused player runs no frames until it resumes.
         public static void Frame()
         {
+            if (_Paused) return;
             _InFrame = true;
             _Frame++;
             Time.BeginFrame();
@@ -98,6 +101,7 @@ namespace UnityEngine
             _Frame = 0;
             _Deferring = 0;
             _Compact = false;
+            _Paused = false;
             QuitRequested = false;
             Time.Reset();
             Input.Reset();
@@ -106,6 +110,7 @@ namespace UnityEngine
 
         public static void Pause(bool paused)
         {
+            _Paused = paused;
             Broadcast(m => m.OnApplicationPause, new object[] { paused });
         }
 
