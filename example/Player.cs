@@ -7,12 +7,14 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 // The player's part: starts the game, delivers one command a line and tells what the screen shows afterwards.
 public class Player
 {
-    Dictionary<TextMeshProUGUI, string> _Shown = new Dictionary<TextMeshProUGUI, string>();
+    Dictionary<Component, string> _Shown = new Dictionary<Component, string>();
     Dictionary<DialogController, string> _Open = new Dictionary<DialogController, string>();
+    Dictionary<GameObject, bool> _Active = new Dictionary<GameObject, bool>();
 
     public bool Quit { get { return PlayerLoop.QuitRequested; } }
 
@@ -25,6 +27,7 @@ public class Player
         {
             PlayerLoop.Frame();
         }
+        _Active = SceneObjects().ToDictionary(o => o.Value, o => o.Value.activeSelf);
         PlayerLoop.Frame();
         return Changes(null);
     }
@@ -63,7 +66,11 @@ public class Player
                 case "show":
                     return Changes(rest == null ? null : Find(rest).transform, true);
                 default:
-                    Press(words[0], rest);
+                    string refused = Press(words[0], rest);
+                    if (refused != null)
+                    {
+                        return new List<string> { "! " + refused };
+                    }
                     PlayerLoop.Frame();
                     break;
             }
@@ -81,8 +88,8 @@ public class Player
         return output;
     }
 
-    // Object.Method [int]: what a button's onClick does.
-    void Press(string target, string arg)
+    // Object.Method [int]: what a button's onClick does; the reason when no shown button would make the click.
+    string Press(string target, string arg)
     {
         int dot = target.LastIndexOf('.');
         if (dot < 0)
@@ -105,11 +112,36 @@ public class Player
                 {
                     values[i] = i < args.Length ? Convert.ChangeType(args[i], ps[i].ParameterType) : ps[i].DefaultValue;
                 }
-                m.Invoke(mb, values);
-                return;
+                string refused = Refused(mb, method, args);
+                if (refused == null)
+                {
+                    m.Invoke(mb, values);
+                }
+                return refused;
             }
         }
         throw new ArgumentException("no method " + target);
+    }
+
+    // A click comes through the button the scene wires to the method (the element named by the argument in an array),
+    // else through the script's own object; only while it is shown and interactable.
+    string Refused(MonoBehaviour mb, string method, object[] args)
+    {
+        GameObject go = mb.gameObject;
+        string button;
+        if (Scenes.Buttons.TryGetValue(mb.GetType().Name + "." + method, out button))
+        {
+            FieldInfo f = mb.GetType().GetField(button);
+            object o = f == null ? Find(button) : f.GetValue(mb);
+            o = o is Array ? ((Array)o).GetValue((int)args[0]) : o;
+            go = o as GameObject ?? ((Component)o).gameObject;
+        }
+        Selectable s = go.GetComponent<Selectable>();
+        if (!go.activeInHierarchy || (s != null && !s.interactable))
+        {
+            return Objects(null, false).First(o => o.Value == go).Key + (go.activeInHierarchy ? " is switched off" : " is hidden");
+        }
+        return null;
     }
 
     static IEnumerable<T> Own<T>(GameObject go)
@@ -118,13 +150,13 @@ public class Player
     }
 
     // The object of that name or label, else the one holding a script of that name (as onClick names it);
-    // active objects first, as a button may call a hidden one.
+    // active objects first.
     GameObject Find(string name)
     {
         Type script = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == name);
         foreach (KeyValuePair<string, GameObject> o in Objects(null, true).Concat(Objects(null, false)))
         {
-            if (o.Key == name || o.Value.name == name || (script != null && o.Value.activeInHierarchy && o.Value.GetComponent(script) != null))
+            if (o.Key == name || o.Value.name == name || (script != null && o.Value.GetComponent(script) != null))
             {
                 return o.Value;
             }
@@ -170,12 +202,19 @@ public class Player
         }
     }
 
-    // Dialogs opened or closed, and each active text that changed or appeared since it was last shown.
+    // The objects of the scene, not the rows instantiated in it.
+    static IEnumerable<KeyValuePair<string, GameObject>> SceneObjects()
+    {
+        return Objects(null, false).Where(o => !o.Key.Contains("#"));
+    }
+
+    // Dialogs opened or closed, scene objects shown or hidden, and each active text or picture that changed or
+    // appeared since it was last shown.
     IList<string> Changes(Transform top, bool all = false)
     {
         List<string> output = new List<string>();
         List<KeyValuePair<string, GameObject>> objects = Objects(top, true);
-        Dictionary<TextMeshProUGUI, string> shown = !all ? new Dictionary<TextMeshProUGUI, string>() : _Shown;
+        Dictionary<Component, string> shown = !all ? new Dictionary<Component, string>() : _Shown;
         if (!all)
         {
             Dictionary<DialogController, string> open = new Dictionary<DialogController, string>();
@@ -202,20 +241,37 @@ public class Player
                 }
             }
             _Open = open;
+            Dictionary<GameObject, bool> active = new Dictionary<GameObject, bool>();
+            foreach (KeyValuePair<string, GameObject> o in SceneObjects())
+            {
+                bool was;
+                Transform parent = o.Value.transform.parent;
+                if (_Active.TryGetValue(o.Value, out was) && was != o.Value.activeSelf && o.Value.GetComponent<DialogController>() == null
+                    && (parent == null || parent.gameObject.activeInHierarchy))
+                {
+                    output.Add(o.Key + (was ? " hidden" : " shown"));
+                }
+                active[o.Value] = o.Value.activeSelf;
+            }
+            _Active = active;
         }
         foreach (KeyValuePair<string, GameObject> o in objects)
         {
-            TextMeshProUGUI text = o.Value.GetComponent<TextMeshProUGUI>();
-            string last;
-            if (text == null)
+            Image image = all ? null : o.Value.GetComponent<Image>();
+            foreach (Component c in new Component[] { o.Value.GetComponent<TextMeshProUGUI>(), image })
             {
-                continue;
+                string last;
+                if (c == null)
+                {
+                    continue;
+                }
+                string now = c == image ? (image.sprite == null ? "" : image.sprite.name ?? "") : ((TextMeshProUGUI)c).text;
+                if (all || (_Shown.TryGetValue(c, out last) ? last != now : now != ""))
+                {
+                    output.Add("[" + o.Key + "] " + now.Replace("\r\n", " | ").Replace("\n", " | "));
+                }
+                shown[c] = now;
             }
-            if (all || (_Shown.TryGetValue(text, out last) ? last != text.text : text.text != ""))
-            {
-                output.Add("[" + o.Key + "] " + text.text.Replace("\r\n", " | ").Replace("\n", " | "));
-            }
-            shown[text] = text.text;
         }
         _Shown = shown;
         return output;

@@ -89,6 +89,24 @@ public static class Scenes
         { "LoadingBar", new Vector2(600, 40) }, { "EvoBars", new Vector2(40, 300) }, { "TimerBar", new Vector2(300, 30) },
     };
 
+    // The onClick of the buttons that the game hides or switches off, or that open a hidden object: the method each
+    // calls, and the button, a field of that method's script (in an array, the element the argument names) or an object.
+    public static readonly Dictionary<string, string> Buttons = new Dictionary<string, string>
+    {
+        { "GameController.StartCardGame", "CardButton" }, { "GameController.StartHiLoGame", "HiLoButton" },
+        { "GameController.ShowReelsGame", "ReelsButton" }, { "GameController.StartMemoryGame", "MemoryGameButton" },
+        { "GameController.StartMunchGame", "MunchGameButton" }, { "GameController.StartPoleGame", "PoleGameButton" },
+        { "GameController.SocialButtonPressed", "SocialButton" }, { "GameController.ShowCoinShopDialog", "CoinShopButton" },
+        { "HelpDialogController.RatePressed", "RateButton" }, { "AchievementPopup.SharePressed", "ShareButton" },
+        { "PowerupInfoDialogController.GetMoreCoinsPressed", "ShopButton" }, { "PoleGameController.ButtonPressed", "StopButton" },
+        { "ReelsGameController.Spin", "SpinButton" }, { "ReelsGameController.Show", "BackButton" },
+        { "HiLoGameController.HigherPressed", "HigherButton" }, { "HiLoGameController.LowerPressed", "LowerButton" },
+        { "ItemController.ShowInfo", "InfoButton" }, { "CardGameController.CardPressed", "Cards" },
+        { "EvolveDialogController.EvolvePressed", "EvolveButton" }, { "EvolveDialogController.PowerupButtonPressed", "PowerupButton" },
+        { "PowerupController.ShowInfo", "Button" }, { "RequestsDialogController.SendBoostPressed", "GiftButton" },
+        { "DebugPanelController.Show", "DebugButton" },
+    };
+
     static Transform _Canvas;
     static Transform _Prefabs;
 
@@ -120,6 +138,7 @@ public static class Scenes
         Fill(game);
         Add(game.IntroDialog.transform, "Narrator", typeof(NarratorController));
         Add(_Canvas, "DebugPanel", typeof(DebugPanelController)).SetActive(false);
+        Add(_Canvas, "DebugButton", typeof(Button));
         foreach (Image card in game.HiLoGame.Cards)
         {
             card.GetComponent<CardController>().StartHidden = false;

@@ -35,7 +35,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(2, Data.TappedCookies);
     }
 
-    // Job 3: owned items make cookies every second.
+    // Job 3: owned items make cookies every second, while the game is not paused.
     [Fact]
     public void OwnedItemsProduceCookiesOverTime()
     {
@@ -45,6 +45,8 @@ public class CoreJobsTests : GameTest
         Play("wait 2");
         Assert.Equal(before + 20, Data.Cookies, 0.5);
         Assert.Equal(20, Data.ItemCookiesProduced[1], 0.5);
+        Play("pause", "wait 2", "resume");
+        Assert.Equal(before + 20, Data.Cookies, 0.5);
     }
 
     // Job 4: the amount buttons set how many a row buys; a right click buys ten.
@@ -85,7 +87,7 @@ public class CoreJobsTests : GameTest
     [Fact]
     public void ItemUnlocksAsCookiesAreEarnedAndShowsItsInfo()
     {
-        Assert.DoesNotContain("ItemInfoDialog opened", Play("ItemPrefab#0.ShowInfo"));
+        Assert.Equal(new[] { "! ItemPrefab#0/InfoButton is switched off" }, Player.Execute("ItemPrefab#0.ShowInfo"));
         List<string> shown = Play(Taps(15));
         Assert.Contains("[ItemPrefab#0/Name] Finger", shown);
         Assert.Contains(shown, l => l.Contains("you unlocked Fingers"));
@@ -179,6 +181,7 @@ public class CoreJobsTests : GameTest
         double before = Data.Cookies;
         Play("GameController.CookiePressed");
         Assert.Equal(before + 2, Data.Cookies);
+        Assert.Equal(new[] { "! PowerupPrefab#2 is switched off" }, Player.Execute("PowerupPrefab#2.ShowInfo"));
         shown = Play("PowerupPrefab#3.ShowInfo", "PowerupInfoDialog.BuyPressed");
         Assert.Contains("CoinsShopDialog opened", shown);
         Assert.Equal(0, Data.PowerupTimers[3]);

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -149,10 +150,11 @@ public class MinigameJobsTests : GameTest
         Data.CurrentEvolution = 2;
         double cps = SetGrandmas(100);
         Game.SessionTime = 319.99f;
-        Assert.Contains(Play("wait 0.02"), l => l.Contains("UFO!"));
-        Assert.True(Game.UFOEvent.activeSelf);
+        List<string> shown = Play("wait 0.02");
+        Assert.Contains(shown, l => l.Contains("UFO!"));
+        Assert.Contains("UFOEvent shown", shown);
         Near(cps * 110, Paid("UFOEvent.Pressed"));
-        Assert.False(Game.UFOEvent.activeSelf);
+        Assert.Equal(new[] { "! UFOEvent is hidden" }, Player.Execute("UFOEvent.Pressed"));
     }
 
     // 21: the fortune card game gives one unlocked item free

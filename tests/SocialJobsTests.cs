@@ -44,7 +44,7 @@ public class SocialJobsTests : GameTest
 
     void Login()
     {
-        Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        Play("GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
     }
 
     // Job 27: Facebook login and the login award
