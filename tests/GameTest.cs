@@ -52,6 +52,23 @@ public abstract class GameTest : IDisposable
         return shown;
     }
 
+    // What the action wrote to stdout, where the player's pages and dialogs go.
+    protected static string Stdout(Action action)
+    {
+        TextWriter old = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(old);
+        }
+        return output.ToString();
+    }
+
     public virtual void Dispose()
     {
         PlayerLoop.Reset();

@@ -19,22 +19,6 @@ public class MetaJobsTests : GameTest
         PlayerPrefs.SetString("save", Convert.ToBase64String(ms.ToArray()));
     }
 
-    static string Stdout(Action action)
-    {
-        TextWriter old = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(old);
-        }
-        return output.ToString();
-    }
-
     static float SlideX(Component dialog)
     {
         return dialog.GetComponent<RectTransform>().anchoredPosition.x;

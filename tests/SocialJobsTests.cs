@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using Facebook.Unity;
 using Xunit;
 
@@ -22,19 +21,6 @@ public class SocialJobsTests : GameTest
         Environment.SetEnvironmentVariable("FB_GRAPH_FILE", before);
         File.Delete(file);
         Player.Start();
-    }
-
-    // The app requests the signed-in player has sent, as "to:data".
-    static List<string> Sent()
-    {
-        object graph = typeof(FB).GetField("_Graph", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-        IEnumerable<object> requests = (IEnumerable<object>)graph.GetType().GetField("_Requests", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(graph);
-        return requests.Where(r => Field(r, "From") == AccessToken.CurrentAccessToken.UserId).Select(r => Field(r, "To") + ":" + Field(r, "Data")).ToList();
-    }
-
-    static string Field(object o, string name)
-    {
-        return (string)o.GetType().GetField(name).GetValue(o);
     }
 
     IEnumerable<string> Rows()
@@ -130,8 +116,8 @@ public class SocialJobsTests : GameTest
         Login();
         List<string> shown = Play("SocialDialog.GiftButtonPressed");
         Assert.Contains("[RequestsDialog/GiftButtonText] Send Boost", shown);
-        Assert.Contains("[RequestsDialog/GiftButtonText] Send Soon", Play("RequestsDialog.SendBoostPressed"));
-        Assert.Equal(new[] { "2:freecookies1", "3:freecookies1" }, Sent());
+        string output = Stdout(() => Assert.Contains("[RequestsDialog/GiftButtonText] Send Soon", Play("RequestsDialog.SendBoostPressed")));
+        Assert.Equal("AppRequest Free Cookies!: Here is a Cookie Shower my friend, try to catch them all. to 2,3" + Environment.NewLine, output);
         Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
         Assert.False(Game.RequestsDialog.GiftButton.interactable);
         Assert.Equal("Send Soon", Game.RequestsDialog.GiftButtonText.text);
@@ -141,13 +127,13 @@ public class SocialJobsTests : GameTest
         Assert.Equal("Send Boost", Game.RequestsDialog.GiftButtonText.text);
     }
 
-    // Job 30: invite reaches the SDK's app request with the friends
+    // Job 30: invite shows the request dialog sent to the friends
     [Fact]
     public void InviteReachesTheFriends()
     {
         UseGraph("{ " + Friends + " }");
         Login();
-        Play("SocialDialog.InviteButtonPressed");
-        Assert.Equal(new[] { "2:", "3:" }, Sent());
+        string output = Stdout(() => Play("SocialDialog.InviteButtonPressed"));
+        Assert.Equal("AppRequest Invite Friends: Come and save the world with cookies! to 2,3" + Environment.NewLine, output);
     }
 }

@@ -90,6 +90,11 @@ namespace Facebook.Unity
         public static void AppRequest(string message, IEnumerable<string> to = null, string data = "", string title = "", FacebookDelegate<IAppRequestResult> callback = null)
         {
             Result result = IsLoggedIn ? _Graph.SendRequest(to, message, data) : new Result("User is not logged in");
+            // The request dialog: what is sent, and to whom, goes to stdout as the share dialog's post does
+            if (result.Error == null && !result.Cancelled)
+            {
+                Console.WriteLine("AppRequest " + title + ": " + message + " to " + string.Join(",", (IEnumerable<object>)result.ResultDictionary["to"]));
+            }
             if (callback != null)
             {
                 callback(result);
