@@ -119,7 +119,7 @@ public class SocialJobsTests : GameTest
         string output = Stdout(() => Assert.Contains("[RequestsDialog/GiftButtonText] Send Soon", Play("RequestsDialog.SendBoostPressed")));
         Assert.Equal("AppRequest Free Cookies!: Here is a Cookie Shower my friend, try to catch them all. to 2,3" + Environment.NewLine, output);
         Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
-        Assert.False(Game.RequestsDialog.GiftButton.interactable);
+        Assert.Equal(new[] { "! RequestsDialog/GiftButton is switched off" }, Player.Execute("RequestsDialog.SendBoostPressed"));
         Assert.Equal("Send Soon", Game.RequestsDialog.GiftButtonText.text);
         Data.Options["last_gift"] -= 4;
         Play("RequestsDialog.Show 0", "wait 0.1", "SocialDialog.GiftButtonPressed");
