@@ -155,11 +155,12 @@ public class MinigameJobsTests : GameTest
         Assert.False(Game.UFOEvent.activeSelf);
     }
 
-    // 21: the fortune card game gives one unlocked item free
+    // 21: the fortune card game gives one unlocked item free, whatever the buy amount
     [Fact]
     public void CardGameAwardsAFreeItem()
     {
         Data.ItemUnlocks[0] = Data.ItemUnlocks[1] = true;
+        Play("GameController.SetBuyAmount 10");
         OpenMinigame(2, Game.CardButton, "GameController.StartCardGame");
         var shown = Play("CardGameController.CardPressed 1");
         int won = Data.ItemCounts.FindIndex(c => c == 1);

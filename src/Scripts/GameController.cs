@@ -1189,7 +1189,7 @@ public class GameController : MonoBehaviour
 
     public void BuyItem( int id, int count = 1, bool charge = true )
     {
-        if ( count == 1 ) count = BuyAmount;
+        if ( count == 1 && charge ) count = BuyAmount;
 
         GameData data = Archon.Instance.GameData;
         bool not_enough_cookies = false;
