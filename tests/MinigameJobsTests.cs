@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -45,11 +46,13 @@ public class MinigameJobsTests : GameTest
         return Game.CPS;
     }
 
-    // What a press paid, less the frame of production after it.
+    List<string> Shown;
+
+    // What a press paid, less the frame of production after it; Shown holds what it showed.
     double Paid(string press)
     {
         double before = Data.Cookies;
-        Play(press);
+        Shown = Play(press);
         return Data.Cookies - before - Game.CPS * PlayerLoop.FrameTime;
     }
 
@@ -253,7 +256,7 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(0, Data.CoinBalance);
     }
 
-    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution; the second rotten one ends it
+    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution, and show it; the second rotten one ends it
     [Fact]
     public void MunchPaysForGoodCookiesUntilTwoRotten()
     {
@@ -277,6 +280,7 @@ public class MinigameJobsTests : GameTest
             {
                 munched++;
                 Near(Data.CoinBalance == coins + 2 ? 0 : cps * 27, paid);
+                Assert.Contains(Shown, l => l.EndsWith("] + " + (Data.CoinBalance == coins + 2 ? "2 coins" : Utils.NumberToString(cps * 27))));
             }
         }
         Assert.True(munched > 0);

@@ -54,11 +54,11 @@ public class MunchGameController : DialogController {
       GameController.RefreshCoinsBalance();
 
       AudioManager.Instance.PlaySound(AudioManager.SFX_COINS);
-      GameController.SpawnTextFloater("+ " + (amount / 2).ToString() + " coins", Cookies[which].transform.localPosition);
+      GameController.SpawnTextFloater("+ " + amount.ToString() + " coins", Cookies[which].transform.localPosition);
     } else {
       AudioManager.Instance.PlaySound(AudioManager.SFX_CRUNCH);
       GameController.UpdateCookies(true, 15 + (gameData.CurrentEvolution > 50 ? 50 : gameData.CurrentEvolution));
-      GameController.SpawnTextFloater(GameController.LastDC / 2.0, Cookies[which].transform.localPosition);
+      GameController.SpawnTextFloater(GameController.LastDC, Cookies[which].transform.localPosition);
     }
   }
 
