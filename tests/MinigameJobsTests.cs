@@ -256,36 +256,42 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(0, Data.CoinBalance);
     }
 
-    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution, and show it; the second rotten one ends it
+    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution, and show it; the second rotten one ends it;
+    // the next game starts afresh
     [Fact]
     public void MunchPaysForGoodCookiesUntilTwoRotten()
     {
         double cps = SetGrandmas(100);
         Random.InitState(5);
-        OpenMinigame(12, Game.MunchGameButton, "GameController.StartMunchGame");
-        int rotten = 0, munched = 0;
-        for (int i = 0; rotten < 2; i++)
+        for (int game = 0; game < 2; game++)
         {
-            Assert.True(Game.MunchGame.gameObject.activeSelf);
-            float coins = Data.CoinBalance;
-            double paid = Paid("MunchGameController.ButtonPressed " + i);
-            if (Game.MunchGame.Cookies[i].gameObject.activeSelf)
+            Data.Options.Remove("last_munch");
+            OpenMinigame(12, Game.MunchGameButton, "GameController.StartMunchGame");
+            Assert.All(Game.MunchGame.Cookies, c => Assert.True(c.gameObject.activeSelf && c.color == new Color(1f, 1f, 1f)));
+            int rotten = 0, munched = 0;
+            for (int i = 0; rotten < 2; i++)
             {
-                rotten++;
-                Assert.Equal(new Color(0.4f, 0.8f, 0.6f), Game.MunchGame.Cookies[i].color);
-                Near(0, paid);
-                Assert.Equal(coins, Data.CoinBalance);
+                Assert.True(Game.MunchGame.gameObject.activeSelf);
+                float coins = Data.CoinBalance;
+                double paid = Paid("MunchGameController.ButtonPressed " + i);
+                if (Game.MunchGame.Cookies[i].gameObject.activeSelf)
+                {
+                    rotten++;
+                    Assert.Equal(new Color(0.4f, 0.8f, 0.6f), Game.MunchGame.Cookies[i].color);
+                    Near(0, paid);
+                    Assert.Equal(coins, Data.CoinBalance);
+                }
+                else
+                {
+                    munched++;
+                    Near(Data.CoinBalance == coins + 2 ? 0 : cps * 27, paid);
+                    Assert.Contains(Shown, l => l.EndsWith("] + " + (Data.CoinBalance == coins + 2 ? "2 coins" : Utils.NumberToString(cps * 27))));
+                }
             }
-            else
-            {
-                munched++;
-                Near(Data.CoinBalance == coins + 2 ? 0 : cps * 27, paid);
-                Assert.Contains(Shown, l => l.EndsWith("] + " + (Data.CoinBalance == coins + 2 ? "2 coins" : Utils.NumberToString(cps * 27))));
-            }
+            Assert.True(munched > 0);
+            Play("wait 0.1");
+            Assert.False(Game.MunchGame.gameObject.activeSelf);
         }
-        Assert.True(munched > 0);
-        Play("wait 0.1");
-        Assert.False(Game.MunchGame.gameObject.activeSelf);
     }
 
     // 25: pole: stopping each of the six grannies high enough wins 30 coins

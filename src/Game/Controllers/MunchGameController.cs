@@ -24,8 +24,13 @@ public class MunchGameController : DialogController {
   }
 
   public void StartGame() {
-    for (int i = 0; i < 32; ++i)
+    Munched = 0;
+    Rotten = 0;
+    for (int i = 0; i < 32; ++i) {
       Choices[i] = Random.Range(0, 5);
+      Cookies[i].gameObject.SetActive(true);
+      Cookies[i].color = new Color(1.0f, 1.0f, 1.0f);
+    }
   }
 
   public void ButtonPressed(int which) {
