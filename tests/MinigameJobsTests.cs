@@ -307,7 +307,7 @@ public class MinigameJobsTests : GameTest
         Assert.Contains("PoleGame closed", Play("wait 2.1"));
     }
 
-    // 25: stopping a granny too low ends the game with the coins of the stages passed
+    // 25: stopping a granny too low ends the game with the coins of the stages passed; the next game can be played
     [Fact]
     public void PoleGameEarlyStopEndsIt()
     {
@@ -316,6 +316,10 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(2, Data.CoinBalance);
         Assert.False(Game.PoleGame.StopButton.interactable);
         Assert.Contains("PoleGame closed", Play("wait 2.1"));
+
+        Data.Options.Remove("last_pole");
+        OpenMinigame(20, Game.PoleGameButton, "GameController.StartPoleGame");
+        Assert.True(Game.PoleGame.StopButton.interactable);
     }
 
     // 26: the one-arm bandit: a coin a spin; a winning spin lines up one item and pays 30 seconds on each reel

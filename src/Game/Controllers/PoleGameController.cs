@@ -25,6 +25,7 @@ public class PoleGameController : DialogController {
 
   public void StartGame() {
     Stage = 0;
+    StopButton.interactable = true;
     Grannies[Stage].Dance();
   }
 
