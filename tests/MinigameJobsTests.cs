@@ -340,7 +340,7 @@ public class MinigameJobsTests : GameTest
         Assert.Single(Enumerable.Range(0, 5).Select(r => Game.ReelsGame.ReelImages[r * 3 + 1].sprite).Distinct());
     }
 
-    // 26: a losing spin costs its coin and pays nothing; without coins the reels do not spin
+    // 26: a losing spin costs its coin and pays nothing; without coins the reels do not spin; reopened, they show the coins
     [Fact]
     public void ReelsLosingSpinAndNoCoins()
     {
@@ -356,5 +356,9 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(0, Data.CoinBalance);
         Assert.DoesNotContain(Play("ReelsGameController.Spin"), l => l.Contains("BalanceText"));
         Assert.Equal(0, Data.CoinBalance);
+
+        Assert.Contains("ReelsGame closed", Play("ReelsGameController.Show 0", "wait 1"));
+        Data.CoinBalance = 10;
+        Assert.Contains("[ReelsGame/BalanceText] 10", Play("GameController.ShowReelsGame"));
     }
 }

@@ -61,6 +61,7 @@ public class ReelsGameController : DialogController {
     }
 
     SetReels(new int[] { 0, 0, 0, 0, 0 });
+    BalanceText.text = Archon.Instance.GameData.CoinBalance.ToString();
     SpinButton.interactable = true;
     BackButton.interactable = true;
   }
