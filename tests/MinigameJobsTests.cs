@@ -46,11 +46,13 @@ public class MinigameJobsTests : GameTest
         return Game.CPS;
     }
 
-    // What a press paid, less the frame of production after it.
+    List<string> Shown;
+
+    // What a press paid, less the frame of production after it; Shown holds what it showed.
     double Paid(string press)
     {
         double before = Data.Cookies;
-        Play(press);
+        Shown = Play(press);
         return Data.Cookies - before - Game.CPS * PlayerLoop.FrameTime;
     }
 
@@ -157,11 +159,12 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(new[] { "! UFOEvent is hidden" }, Player.Execute("UFOEvent.Pressed"));
     }
 
-    // 21: the fortune card game gives one unlocked item free
+    // 21: the fortune card game gives one unlocked item free, whatever the buy amount
     [Fact]
     public void CardGameAwardsAFreeItem()
     {
         Data.ItemUnlocks[0] = Data.ItemUnlocks[1] = true;
+        Play("GameController.SetBuyAmount 10");
         OpenMinigame(2, Game.CardButton, "GameController.StartCardGame");
         var shown = Play("CardGameController.CardPressed 1");
         int won = Data.ItemCounts.FindIndex(c => c == 1);
@@ -254,35 +257,42 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(0, Data.CoinBalance);
     }
 
-    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution; the second rotten one ends it
+    // 24: munch: good cookies pay 2 coins or 15 seconds plus one per evolution, and show it; the second rotten one ends it;
+    // the next game starts afresh
     [Fact]
     public void MunchPaysForGoodCookiesUntilTwoRotten()
     {
         double cps = SetGrandmas(100);
         Random.InitState(5);
-        OpenMinigame(12, Game.MunchGameButton, "GameController.StartMunchGame");
-        int rotten = 0, munched = 0;
-        for (int i = 0; rotten < 2; i++)
+        for (int game = 0; game < 2; game++)
         {
-            Assert.True(Game.MunchGame.gameObject.activeSelf);
-            float coins = Data.CoinBalance;
-            double paid = Paid("MunchGameController.ButtonPressed " + i);
-            if (Game.MunchGame.Cookies[i].gameObject.activeSelf)
+            Data.Options.Remove("last_munch");
+            OpenMinigame(12, Game.MunchGameButton, "GameController.StartMunchGame");
+            Assert.All(Game.MunchGame.Cookies, c => Assert.True(c.gameObject.activeSelf && c.color == new Color(1f, 1f, 1f)));
+            int rotten = 0, munched = 0;
+            for (int i = 0; rotten < 2; i++)
             {
-                rotten++;
-                Assert.Equal(new Color(0.4f, 0.8f, 0.6f), Game.MunchGame.Cookies[i].color);
-                Near(0, paid);
-                Assert.Equal(coins, Data.CoinBalance);
+                Assert.True(Game.MunchGame.gameObject.activeSelf);
+                float coins = Data.CoinBalance;
+                double paid = Paid("MunchGameController.ButtonPressed " + i);
+                if (Game.MunchGame.Cookies[i].gameObject.activeSelf)
+                {
+                    rotten++;
+                    Assert.Equal(new Color(0.4f, 0.8f, 0.6f), Game.MunchGame.Cookies[i].color);
+                    Near(0, paid);
+                    Assert.Equal(coins, Data.CoinBalance);
+                }
+                else
+                {
+                    munched++;
+                    Near(Data.CoinBalance == coins + 2 ? 0 : cps * 27, paid);
+                    Assert.Contains(Shown, l => l.EndsWith("] + " + (Data.CoinBalance == coins + 2 ? "2 coins" : Utils.NumberToString(cps * 27))));
+                }
             }
-            else
-            {
-                munched++;
-                Near(Data.CoinBalance == coins + 2 ? 0 : cps * 27, paid);
-            }
+            Assert.True(munched > 0);
+            Play("wait 0.1");
+            Assert.False(Game.MunchGame.gameObject.activeSelf);
         }
-        Assert.True(munched > 0);
-        Play("wait 0.1");
-        Assert.False(Game.MunchGame.gameObject.activeSelf);
     }
 
     // 25: pole: stopping each of the six grannies high enough wins 30 coins
@@ -298,7 +308,7 @@ public class MinigameJobsTests : GameTest
         Assert.Contains("PoleGame closed", Play("wait 2.1"));
     }
 
-    // 25: stopping a granny too low ends the game with the coins of the stages passed
+    // 25: stopping a granny too low ends the game with the coins of the stages passed; the next game can be played
     [Fact]
     public void PoleGameEarlyStopEndsIt()
     {
@@ -307,6 +317,10 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(2, Data.CoinBalance);
         Assert.False(Game.PoleGame.StopButton.interactable);
         Assert.Contains("PoleGame closed", Play("wait 2.1"));
+
+        Data.Options.Remove("last_pole");
+        OpenMinigame(20, Game.PoleGameButton, "GameController.StartPoleGame");
+        Assert.True(Game.PoleGame.StopButton.interactable);
     }
 
     // 26: the one-arm bandit: a coin a spin; a winning spin lines up one item and pays 30 seconds on each reel
@@ -327,7 +341,7 @@ public class MinigameJobsTests : GameTest
         Assert.Single(Enumerable.Range(0, 5).Select(r => Game.ReelsGame.ReelImages[r * 3 + 1].sprite).Distinct());
     }
 
-    // 26: a losing spin costs its coin and pays nothing; without coins the reels do not spin
+    // 26: a losing spin costs its coin and pays nothing; without coins the reels do not spin; reopened, they show the coins
     [Fact]
     public void ReelsLosingSpinAndNoCoins()
     {
@@ -343,5 +357,9 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(0, Data.CoinBalance);
         Assert.DoesNotContain(Play("ReelsGameController.Spin"), l => l.Contains("BalanceText"));
         Assert.Equal(0, Data.CoinBalance);
+
+        Assert.Contains("ReelsGame closed", Play("ReelsGameController.Show 0", "wait 1"));
+        Data.CoinBalance = 10;
+        Assert.Contains("[ReelsGame/BalanceText] 10", Play("GameController.ShowReelsGame"));
     }
 }

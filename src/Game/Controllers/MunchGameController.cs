@@ -24,8 +24,13 @@ public class MunchGameController : DialogController {
   }
 
   public void StartGame() {
-    for (int i = 0; i < 32; ++i)
+    Munched = 0;
+    Rotten = 0;
+    for (int i = 0; i < 32; ++i) {
       Choices[i] = Random.Range(0, 5);
+      Cookies[i].gameObject.SetActive(true);
+      Cookies[i].color = new Color(1.0f, 1.0f, 1.0f);
+    }
   }
 
   public void ButtonPressed(int which) {
@@ -54,11 +59,11 @@ public class MunchGameController : DialogController {
       GameController.RefreshCoinsBalance();
 
       AudioManager.Instance.PlaySound(AudioManager.SFX_COINS);
-      GameController.SpawnTextFloater("+ " + (amount / 2).ToString() + " coins", Cookies[which].transform.localPosition);
+      GameController.SpawnTextFloater("+ " + amount.ToString() + " coins", Cookies[which].transform.localPosition);
     } else {
       AudioManager.Instance.PlaySound(AudioManager.SFX_CRUNCH);
       GameController.UpdateCookies(true, 15 + (gameData.CurrentEvolution > 50 ? 50 : gameData.CurrentEvolution));
-      GameController.SpawnTextFloater(GameController.LastDC / 2.0, Cookies[which].transform.localPosition);
+      GameController.SpawnTextFloater(GameController.LastDC, Cookies[which].transform.localPosition);
     }
   }
 
