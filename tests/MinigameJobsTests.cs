@@ -315,7 +315,7 @@ public class MinigameJobsTests : GameTest
         OpenMinigame(20, Game.PoleGameButton, "GameController.StartPoleGame");
         Play("wait 0.8", "PoleGameController.ButtonPressed", "wait 0.8", "PoleGameController.ButtonPressed", "wait 0.5", "PoleGameController.ButtonPressed");
         Assert.Equal(2, Data.CoinBalance);
-        Assert.False(Game.PoleGame.StopButton.interactable);
+        Assert.Equal(new[] { "! PoleGame/StopButton is switched off" }, Player.Execute("PoleGameController.ButtonPressed"));
         Assert.Contains("PoleGame closed", Play("wait 2.1"));
 
         Data.Options.Remove("last_pole");
