@@ -26,19 +26,11 @@ namespace UnityEngine
             set { _GameObject.name = value; }
         }
 
-        public string tag
-        {
-            get { return _GameObject.tag; }
-            set { _GameObject.tag = value; }
-        }
-
         internal virtual bool _IsEnabled => true;
 
         public T GetComponent<T>() => _GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => _GameObject.GetComponent(type);
-        public T GetComponentInChildren<T>(bool includeInactive = false) => _GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _GameObject.GetComponentsInChildren<T>(includeInactive);
-        public void SendMessage(string methodName, object value = null) => _GameObject.SendMessage(methodName, value);
     }
 
     public class Behaviour : Component
@@ -58,8 +50,6 @@ namespace UnityEngine
                 else PlayerLoop.Sleep(this, false);
             }
         }
-
-        public bool isActiveAndEnabled => _Enabled && _GameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -75,11 +65,6 @@ namespace UnityEngine
             PlayerLoop._Coroutines.Add(co);
             co.Step();
             return co;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && ReferenceEquals(routine._Owner, this)) routine._Done = true;
         }
 
         public void StopAllCoroutines()

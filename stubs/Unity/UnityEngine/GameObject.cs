@@ -12,8 +12,6 @@ namespace UnityEngine
         internal bool _ActiveSelf = true;
         internal bool _DontDestroyOnLoad;
 
-        public string tag = "Untagged";
-
         public GameObject(string name)
         {
             this.name = name;
@@ -82,19 +80,6 @@ namespace UnityEngine
             for (int i = 0; i < _Components.Count; i++)
                 if (type.IsInstanceOfType(_Components[i])) return _Components[i];
             return null;
-        }
-
-        public T GetComponentInChildren<T>(bool includeInactive = false)
-        {
-            if (!includeInactive && !activeInHierarchy) return default;
-            T found = GetComponent<T>();
-            if (found != null) return found;
-            foreach (Transform child in _Transform._Children)
-            {
-                found = child._GameObject.GetComponentInChildren<T>(includeInactive);
-                if (found != null) return found;
-            }
-            return default;
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -21,8 +21,6 @@ namespace UnityEngine
         // The key is reported released during the next frame.
         public static void SimulateKeyUp(KeyCode key) => _Pending.Add(key);
 
-        public static void SetMousePosition(Vector3 position) => _MousePosition = position;
-
         internal static void BeginFrame()
         {
             if (_Up.Count == 0 && _Pending.Count == 0) return;

@@ -77,24 +77,6 @@ namespace UnityEngine
 
         public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                double sx = 2 * (w * x - y * z);
-                double ax = Math.Abs(sx) >= 1 ? Math.CopySign(Math.PI / 2, sx) : Math.Asin(sx);
-                double ay = Math.Atan2(2 * (w * y + x * z), 1 - 2 * (x * x + y * y));
-                double az = Math.Atan2(2 * (w * z + x * y), 1 - 2 * (x * x + z * z));
-                return new Vector3(Deg(ax), Deg(ay), Deg(az));
-            }
-        }
-
-        static float Deg(double r)
-        {
-            double d = r * 180 / Math.PI % 360;
-            return (float)(d < 0 ? d + 360 : d);
-        }
-
         public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(

@@ -38,14 +38,7 @@ namespace UnityEngine
 
         public override int GetHashCode() => base.GetHashCode();
 
-        public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
-        public static Object Instantiate(Object original, Transform parent) => Clone(original, parent, false, default, default);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Clone(original, null, true, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Clone(original, parent, true, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Clone(original, parent, false, default, default);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, null, true, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Clone(original, parent, true, position, rotation);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Clone(original, position, rotation);
 
         public static void Destroy(Object obj, float t = 0)
         {
@@ -79,7 +72,7 @@ namespace UnityEngine
         }
 
         // Instantiate: copies the hierarchy, remaps references into it, then wakes the copy as Unity does.
-        static Object Clone(Object original, Transform parent, bool placed, Vector3 position, Quaternion rotation)
+        static Object Clone(Object original, Vector3 position, Quaternion rotation)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original is Component oc ? oc.gameObject : original as GameObject;
@@ -89,12 +82,8 @@ namespace UnityEngine
             GameObject copy = CloneTree(source, map, pairs);
             copy.name = source.name + "(Clone)";
             for (int i = 0; i < pairs.Count; i += 2) CopyFields(pairs[i], pairs[i + 1], map);
-            if (parent != null) copy.transform.SetParent(parent, placed);
-            if (placed)
-            {
-                copy.transform.position = position;
-                copy.transform.rotation = rotation;
-            }
+            copy.transform.position = position;
+            copy.transform.rotation = rotation;
             PlayerLoop.Activate(copy);
             return (Object)map[original];
         }
@@ -103,7 +92,6 @@ namespace UnityEngine
         {
             var copy = new GameObject(source.name);
             copy._ActiveSelf = source._ActiveSelf;
-            copy.tag = source.tag;
             map[source] = copy;
             foreach (Component c in source._Components)
             {

@@ -1,10 +1,9 @@
 // Stand-in for the Unity engine (UnityEngine.Transform, RectTransform): plain working replacements so the game runs on .NET.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _Parent;
         internal List<Transform> _Children = new List<Transform>();
@@ -40,12 +39,6 @@ namespace UnityEngine
         {
             get { return _Parent == null ? _LocalRotation : _Parent.rotation * _LocalRotation; }
             set { _LocalRotation = _Parent == null ? value : Quaternion.Inverse(_Parent.rotation) * value; }
-        }
-
-        public Vector3 eulerAngles
-        {
-            get { return rotation.eulerAngles; }
-            set { rotation = Quaternion.Euler(value); }
         }
 
         public Vector3 lossyScale => _Parent == null ? _LocalScale : Vector3.Scale(_Parent.lossyScale, _LocalScale);
@@ -110,10 +103,7 @@ namespace UnityEngine
             return null;
         }
 
-        public IEnumerator GetEnumerator() => _Children.ToArray().GetEnumerator();
-
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void SetSiblingIndex(int index)
         {
