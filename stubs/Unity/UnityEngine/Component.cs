@@ -15,7 +15,6 @@ namespace UnityEngine
         internal bool _StartQueued;
         internal Action _FixedUpdate;
         internal Action _Update;
-        internal Action _LateUpdate;
 
         public GameObject gameObject => _GameObject;
         public Transform transform => _GameObject.transform;

@@ -50,7 +50,6 @@ namespace UnityEngine
             switch (_Wait)
             {
                 case WaitForSeconds _: return Time._Time >= _Until - 1e-7;
-                case Coroutine co: return co._Done;
                 case AsyncOperation op: return op.isDone;
                 default: return true;
             }

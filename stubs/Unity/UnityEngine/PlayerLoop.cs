@@ -73,12 +73,6 @@ namespace UnityEngine
                 if (!co._Done && co._Frame != _Frame && co.Ready()) co.Step();
             }
             _Coroutines.RemoveAll(co => co._Done);
-            count = _Updatables.Count;
-            for (int i = 0; i < count; i++)
-            {
-                Component c = _Updatables[i];
-                if (c._LateUpdate != null && c._Started && c._OnEnableSent && !c._Destroyed) Invoke(c._LateUpdate);
-            }
             RunDestroyQueue();
             SceneManager.EndOfFrame();
             Compact();
@@ -112,7 +106,6 @@ namespace UnityEngine
         internal static void Quit()
         {
             QuitRequested = true;
-            Broadcast(m => m.OnApplicationQuit, null);
         }
 
         // Sends an application message to every MonoBehaviour of the active objects.
@@ -157,8 +150,7 @@ namespace UnityEngine
             c._Messages = m;
             if (m.FixedUpdate != null) c._FixedUpdate = (Action)Delegate.CreateDelegate(typeof(Action), c, m.FixedUpdate);
             if (m.Update != null) c._Update = (Action)Delegate.CreateDelegate(typeof(Action), c, m.Update);
-            if (m.LateUpdate != null) c._LateUpdate = (Action)Delegate.CreateDelegate(typeof(Action), c, m.LateUpdate);
-            if (m.FixedUpdate != null || m.Update != null || m.LateUpdate != null) _Updatables.Add(c);
+            if (m.FixedUpdate != null || m.Update != null) _Updatables.Add(c);
         }
 
         // Awake on first activation, then OnEnable when enabled; Start is queued for the next update.
@@ -279,7 +271,6 @@ namespace UnityEngine
         static void DestroyComponent(Component c)
         {
             if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-            if (c._Awoken && c._Messages.OnDestroy != null) Call(c, c._Messages.OnDestroy, null);
             c._Destroyed = true;
             _Compact = true;
         }
@@ -299,7 +290,7 @@ namespace UnityEngine
         static readonly Dictionary<Type, Messages> _Cache = new Dictionary<Type, Messages>();
         static readonly Dictionary<(Type, string, Type), MethodInfo> _Named = new Dictionary<(Type, string, Type), MethodInfo>();
 
-        public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, LateUpdate, OnDisable, OnDestroy, OnApplicationPause, OnApplicationQuit;
+        public MethodInfo Awake, OnEnable, Start, FixedUpdate, Update, OnDisable, OnApplicationPause;
         public bool Queued;
 
         public static Messages Of(Type type)
@@ -312,13 +303,10 @@ namespace UnityEngine
                 Start = Get(type, "Start"),
                 FixedUpdate = Get(type, "FixedUpdate", true),
                 Update = Get(type, "Update", true),
-                LateUpdate = Get(type, "LateUpdate", true),
                 OnDisable = Get(type, "OnDisable"),
-                OnDestroy = Get(type, "OnDestroy"),
                 OnApplicationPause = Get(type, "OnApplicationPause", false, typeof(bool)),
-                OnApplicationQuit = Get(type, "OnApplicationQuit"),
             };
-            m.Queued = m.Start != null || m.FixedUpdate != null || m.Update != null || m.LateUpdate != null;
+            m.Queued = m.Start != null || m.FixedUpdate != null || m.Update != null;
             return _Cache[type] = m;
         }
 
