@@ -10,7 +10,7 @@ namespace Facebook.Unity
 
     public enum HttpMethod { GET, POST, DELETE }
 
-    public enum OGActionType { SEND, ASKFOR, TURN }
+    public enum OGActionType { SEND }
 
     public class AccessToken
     {

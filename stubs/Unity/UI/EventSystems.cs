@@ -10,9 +10,7 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left,
-            Right,
-            Middle
+            Right
         }
 
         public InputButton button;
