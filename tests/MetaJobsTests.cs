@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class MetaJobsTests : GameTest
@@ -50,9 +51,9 @@ public class MetaJobsTests : GameTest
         return AudioManager.Instance.GetComponentsInChildren<AudioSource>().Any(s => s.clip == AudioManager.Instance.AudioClips[clip]);
     }
 
-    // Job 9: a coin purchase is answered unpaid; the free ad row grants 5 coins.
+    // Job 9: a coin purchase is answered unpaid; paid, each press gives one pack; the free ad row grants 5 coins.
     [Fact]
-    public void CoinShopPurchaseIsUnpaidAndTheAdGivesFiveCoins()
+    public void CoinShopPaysOnlyWhenTheStorePaysAndTheAdGivesFiveCoins()
     {
         List<string> shown = Play("IntroDialog.Show 0", "GameController.ShowCoinShopDialog");
         Assert.Contains("CoinsShopDialog opened", shown);
@@ -63,9 +64,18 @@ public class MetaJobsTests : GameTest
         Assert.Equal(0f, Data.CoinBalance);
         Assert.Equal(0.0, Data.Cookies);
 
+        // The coin achievements taken, so that only the packs pay
+        for (int i = 0; i < Data.AchievementUnlocks.Count; i++)
+        {
+            Data.AchievementUnlocks[i] = true;
+        }
+        UnityPurchasing.StorePays = true;
+        Play("ShopItemPrefab#1.BuyPressed", "ShopItemPrefab#1.BuyPressed", "wait 0.2");
+        Assert.Equal(200f, Data.CoinBalance);
+
         shown = Play("ShopItemPrefab#0.BuyPressed");
-        Assert.Equal(5f, Data.CoinBalance);
-        Assert.Contains("[CoinsShopDialog/Balance] 5", shown);
+        Assert.Equal(205f, Data.CoinBalance);
+        Assert.Contains("[CoinsShopDialog/Balance] 205", shown);
     }
 
     // Job 10: evolving asks twice, resets the run and raises the evolution with its bonuses.

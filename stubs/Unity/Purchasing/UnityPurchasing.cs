@@ -4,13 +4,13 @@ using System.Collections.Generic;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { Consumable }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+    public enum InitializationFailureReason { }
 
-    public enum PurchaseFailureReason { PurchasingUnavailable, ExistingPurchasePending, ProductUnavailable, SignatureInvalid, UserCancelled, PaymentDeclined, DuplicateTransaction, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
     public interface IPurchasingModule
     {
@@ -27,7 +27,6 @@ namespace UnityEngine.Purchasing
     public class ProductDefinition
     {
         public string id { get; internal set; }
-        public ProductType type { get; internal set; }
     }
 
     public class Product
@@ -61,14 +60,14 @@ namespace UnityEngine.Purchasing
     {
         internal List<ProductDefinition> Products = new List<ProductDefinition>();
 
-        public static ConfigurationBuilder Instance(IPurchasingModule first, params IPurchasingModule[] rest)
+        public static ConfigurationBuilder Instance(IPurchasingModule module)
         {
             return new ConfigurationBuilder();
         }
 
         public ConfigurationBuilder AddProduct(string id, ProductType type)
         {
-            Products.Add(new ProductDefinition { id = id, type = type });
+            Products.Add(new ProductDefinition { id = id });
             return this;
         }
     }
@@ -95,21 +94,12 @@ namespace UnityEngine.Purchasing
         internal IStoreListener Listener;
         internal List<ProductDefinition> Products;
         internal Queue<Action> Answers = new Queue<Action>();
-        bool _PurchaseInProgress;
 
         public void InitiatePurchase(string productId)
         {
-            ProductDefinition definition = Products.Find(p => p.id == productId);
-            Product product = new Product { definition = definition ?? new ProductDefinition { id = productId } };
-            if (definition == null || _PurchaseInProgress)
-            {
-                Listener.OnPurchaseFailed(product, definition == null ? PurchaseFailureReason.ProductUnavailable : PurchaseFailureReason.ExistingPurchasePending);
-                return;
-            }
-            _PurchaseInProgress = true;
+            Product product = new Product { definition = Products.Find(p => p.id == productId) };
             Answers.Enqueue(() =>
             {
-                _PurchaseInProgress = false;
                 if (UnityPurchasing.StorePays)
                 {
                     Listener.ProcessPurchase(new PurchaseEventArgs { purchasedProduct = product });
