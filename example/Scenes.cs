@@ -96,7 +96,6 @@ public static class Scenes
     {
         SceneManager.RegisterScene("Boot", BuildBoot);
         SceneManager.RegisterScene("Game", BuildGame);
-        Animator.RegisterClip("dialog_open", PlayerLoop.FrameTime);
         Animator.RegisterClip("dialog_close", PlayerLoop.FrameTime, "Deaciveate");
     }
 
