@@ -23,7 +23,7 @@ public class UpgradesManager
     static double[] CostMultipliers = new double[] { 10, 50, 500, 5e4, 5e6, 5e8, 5e10, 5e12, 5e14 };
 
     // Ids are grouped by item in eItem order, levels ascending
-    public static Upgrade[] Upgrades = CreateUpgrades();
+    static Upgrade[] Upgrades = CreateUpgrades();
 
     static Upgrade[] CreateUpgrades()
     {
