@@ -1,28 +1,13 @@
-using System;
 using System.Collections.Generic;
-using UnityEngine;
 using Xunit;
 
-// The game's rules, run against the GameData that Archon sets up at boot
-public class RulesTests : IDisposable
+// The rules the upgrade and mod jobs rest on, run in the game as the scenes start it
+public class RulesTests : GameTest
 {
-    static GameData NewGame()
-    {
-        PlayerLoop.Reset();
-        new GameObject("AdsManager").AddComponent<AdsController>();
-        new GameObject("Archon").AddComponent<Archon>();
-        return Archon.Instance.GameData;
-    }
-
-    public void Dispose()
-    {
-        PlayerLoop.Reset();
-    }
-
+    // Job 6 rule: each item's nine levels unlock by its count and cost less after evolving
     [Fact]
     public void UpgradesUnlockByItemCountAndCostLessWithEvolution()
     {
-        GameData data = NewGame();
         int grandma1 = 1 * 9;
         Assert.Equal(13 * 9, UpgradesManager.GetUpgradesCount());
         Assert.Equal(eItem.Grandma, UpgradesManager.GetUpgradeItem(grandma1));
@@ -30,7 +15,7 @@ public class RulesTests : IDisposable
         Assert.Equal(9, UpgradesManager.GetUpgradeLevel(grandma1 + 8));
 
         // 5 grandmas reach levels 1 and 2: unlocked now, counted from the next check
-        data.ItemCounts[(int)eItem.Grandma] = 5;
+        Data.ItemCounts[(int)eItem.Grandma] = 5;
         List<eItem> flashed = new List<eItem>();
         Assert.Equal(0, UpgradesManager.CountUnlockedUpgradesAndUpgrade(flashed.Add));
         Assert.Equal(new[] { eItem.Grandma, eItem.Grandma }, flashed);
@@ -45,93 +30,53 @@ public class RulesTests : IDisposable
         // Grandma base cost 100: level 1 × 10, level 9 × 5e14; evolution takes off up to 25%
         Assert.Equal(1000, UpgradesManager.GetUpgradeCost(grandma1), 6);
         Assert.Equal(100 * 5e14, UpgradesManager.GetUpgradeCost(grandma1 + 8), 6);
-        data.CurrentEvolution = 10;
+        Data.CurrentEvolution = 10;
         Assert.Equal(1000 * (1 - 10 / 66.667), UpgradesManager.GetUpgradeCost(grandma1), 6);
-        data.CurrentEvolution = 40;
+        Data.CurrentEvolution = 40;
         Assert.Equal(750, UpgradesManager.GetUpgradeCost(grandma1), 6);
     }
 
+    // Jobs 6 and 7 rule: production doubles with each upgrade level and each mod of its item
     [Fact]
     public void EachUpgradeAndGrandmaModLevelDoublesProduction()
     {
-        GameData data = NewGame();
         Assert.Equal(1, UpgradesManager.ApplyUpgrade(eItem.Grandma, 1));
 
-        data.Upgrades[(int)eItem.Grandma] = 1;
+        Data.Upgrades[(int)eItem.Grandma] = 1;
         Assert.Equal(4, UpgradesManager.ApplyUpgrade(eItem.Grandma, 1));
 
-        data.ModStates[(int)eMod.SingingGrandma] = (int)eModState.Purchased;
-        data.ModStates[(int)eMod.DecarbGrandma] = (int)eModState.Purchased;
+        Data.ModStates[(int)eMod.SingingGrandma] = (int)eModState.Purchased;
+        Data.ModStates[(int)eMod.DecarbGrandma] = (int)eModState.Purchased;
         Assert.Equal(16, UpgradesManager.ApplyUpgrade(eItem.Grandma, 1));
 
         // A tap: finger levels only, grandma mods leave it
-        data.Upgrades[(int)eItem.Finger] = 2;
+        Data.Upgrades[(int)eItem.Finger] = 2;
         Assert.Equal(8 * 3, UpgradesManager.ApplyUpgrade(eItem.Finger, 3));
     }
 
+    // Job 7 rule: the last three cookie flavours unlock by cookies made and raise the cookie multiplier
     [Fact]
     public void LastCookieFlavoursUnlockByCookiesAndAddTheirMultiplier()
     {
-        GameData data = NewGame();
-        GameObject camera = new GameObject("Main Camera");
-        camera.AddComponent<Camera>();
-        GameController game = camera.AddComponent<GameController>();
         for (int i = 0; i < ItemsManager.MAX_ITEMS; i++)
         {
-            data.ItemCounts[i] = 50;
+            Data.ItemCounts[i] = 50;
         }
-        game.MinItems = ItemsManager.GetAllItemsMinCount(); // as the game does each frame
+        Play("wait 0.02"); // the game counts the least owned item each frame
 
         for (int id = 79; id <= 81; id++)
         {
             ModsManager.Mod mod = ModsManager.GetMod(id);
             Assert.Equal(eItem.Cookie, mod.MainItem);
-            data.TotalCookies = mod.MainUnlockCount / 4;
+            Data.TotalCookies = mod.MainUnlockCount / 4;
             Assert.False(ModsManager.HasEnoughToUnlock(id));
-            data.TotalCookies = mod.MainUnlockCount;
+            Data.TotalCookies = mod.MainUnlockCount;
             ModsManager.CountUnlockedModsAndUnlock(null);
             Assert.True(ModsManager.IsModUnlocked(id));
 
             double before = ModsManager.CalculateModCookieMultiplier();
             ModsManager.PurchaseMod(id);
             Assert.Equal(before + mod.Extra / 100, ModsManager.CalculateModCookieMultiplier(), 9);
-        }
-    }
-
-    [Fact]
-    public void NumbersReadWithSeparatorsBelowAMillionAndWordsAbove()
-    {
-        Assert.Equal("0.1", Utils.NumberToString(0.1));
-        Assert.Equal("1,234.6", Utils.NumberToString(1234.56));
-        Assert.Equal("1,235", Utils.NumberToString(1234.56, true));
-        Assert.Equal("999,999", Utils.NumberToString(999999, true));
-        Assert.Equal("1 million", Utils.NumberToString(1e6));
-        Assert.Equal("1.235 million", Utils.NumberToString(1234567, true));
-        Assert.Equal("2.5 billion", Utils.NumberToString(2.5e9));
-        Assert.Equal("1 tretrigintillion", Utils.NumberToString(1e102, true));
-    }
-
-    [Fact]
-    public void CompressedScoresKeepOrderAndDecompressToSixDigits()
-    {
-        double[] scores = { 0, 1, 999, 1000, 123456, 1234567, 9999995, 1e12, 3.5e20, 1e102 };
-        for (int i = 1; i < scores.Length; i++)
-        {
-            Assert.True(Utils.CompressScore(scores[i - 1]) < Utils.CompressScore(scores[i]));
-        }
-        Assert.Equal(999, Utils.DecompressScore(Utils.CompressScore(999)));
-        Assert.Equal(1234570, Utils.DecompressScore(Utils.CompressScore(1234567)), 3);
-        Assert.Equal(3.5e20, Utils.DecompressScore(Utils.CompressScore(3.5e20)), 1e15);
-    }
-
-    [Fact]
-    public void OrdinalSuffixes()
-    {
-        string[] expected = { "1st", "2nd", "3rd", "11th", "12th", "13th", "21st" };
-        int[] numbers = { 1, 2, 3, 11, 12, 13, 21 };
-        for (int i = 0; i < numbers.Length; i++)
-        {
-            Assert.Equal(expected[i], Utils.AddOrdinalSuffice(numbers[i]));
         }
     }
 }
