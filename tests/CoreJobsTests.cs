@@ -184,21 +184,6 @@ public class CoreJobsTests : GameTest
         Assert.Equal(0, Data.PowerupTimers[3]);
     }
 
-    // Job 15: a save read back gives the same game data.
-    [Fact]
-    public void SaveThenLoadGivesTheSameGameData()
-    {
-        Play(Taps(3));
-        Data.ItemCounts[2] = 7;
-        Data.ModStates[8] = (int)eModState.Purchased;
-        Data.Options["auto_buy"] = 1;
-        GameData before = Data;
-        Archon.Instance.SaveGame();
-        Archon.Instance.LoadGame();
-        Assert.NotSame(before, Data);
-        Assert.Equal(Bytes(before), Bytes(Data));
-    }
-
     // Job 15: a save with shorter lists (an older version) is padded to the current sizes.
     [Fact]
     public void LoadingAShortSavePadsItsLists()
@@ -222,7 +207,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(AchsManager.GetAchievementsCount(), Data.AchievementUnlocks.Count);
     }
 
-    // Job 15: the game saves itself every 15 seconds and a restart picks the save up.
+    // Job 15: the game saves itself every 15 seconds, a save read back gives the same game data, and a restart picks it up.
     [Fact]
     public void AutosaveEveryFifteenSecondsAndReload()
     {
@@ -231,10 +216,18 @@ public class CoreJobsTests : GameTest
         Assert.Equal(0, Saved().Cookies);
         Play("wait 1.2");
         Assert.Equal(3, Saved().Cookies);
+        Data.ModStates[8] = (int)eModState.Purchased;
+        Data.Options["auto_buy"] = 1;
+        GameData before = Data;
+        Archon.Instance.SaveGame();
+        Archon.Instance.LoadGame();
+        Assert.NotSame(before, Data);
+        Assert.Equal(Bytes(before), Bytes(Data));
         IList<string> screen = Player.Start();
         Assert.DoesNotContain("IntroDialog opened", screen);
         Assert.Contains("[CookieCounter] 3", screen);
         Assert.Equal(3, Data.Cookies);
         Assert.Equal(3, Data.TappedCookies);
+        Assert.Equal((int)eModState.Purchased, Data.ModStates[8]);
     }
 }

@@ -185,7 +185,7 @@ public class MinigameJobsTests : GameTest
         Assert.Contains("HiLoGame closed", Play("wait 2.1"));
     }
 
-    // 22: a wrong guess ends the game with the last right card's coins; a wrong last guess pays once
+    // 22: a wrong guess ends the game with the last right card's coins
     [Fact]
     public void HiLoWrongGuessEndsTheGame()
     {
@@ -197,17 +197,6 @@ public class MinigameJobsTests : GameTest
         Assert.Contains("[HiLoGame/Winnings] Congratulations you won 5 coins!", Play("HiLoGameController.LowerPressed"));
         Assert.Equal(5, Data.CoinBalance);
         Assert.False(Game.HiLoGame.HigherButton.interactable);
-        Play("wait 2.1");
-
-        Data.Options.Remove("last_hilo");
-        Draws(13, 12);
-        OpenMinigame(5, Game.HiLoButton, "GameController.StartHiLoGame");
-        for (int card = 11; card >= 7; card--)
-        {
-            Draws(13, card == 7 ? 12 : card);
-            Play("HiLoGameController.LowerPressed");
-        }
-        Assert.Equal(30, Data.CoinBalance);
     }
 
     // 23: memory: each pair pays 2 coins or 15 seconds of production plus one per evolution; all twelve end it

@@ -42,17 +42,17 @@ public class SocialJobsTests : GameTest
         return Game.RequestsDialog.Content.GetComponentsInChildren<RequestController>().Select(r => r.Name.text);
     }
 
-    void Login()
+    List<string> Login()
     {
-        Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        return Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
     }
 
-    // Job 27: Facebook login and the login award
+    // Job 27: Facebook login gives the award once; a second login, and the next start signing in again, give nothing
     [Fact]
-    public void LoginGivesTheAward()
+    public void LoginGivesTheAwardOnce()
     {
         Assert.Contains("FacebookRemindDialog opened", FirstScreen);
-        List<string> shown = Play("IntroDialog.Show 0", "GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        List<string> shown = Login();
         Assert.Contains("FacebookRemindDialog closed", shown);
         Assert.Contains("[CookieCounter] 500", shown);
         Assert.Equal(10f, Data.CoinBalance);
@@ -60,14 +60,8 @@ public class SocialJobsTests : GameTest
         Assert.True(Data.LoggedInBefore);
         Assert.True(Game.SocialDialog.LoggedInPanel.activeSelf);
         Assert.False(Game.SocialDialog.LoginPanel.activeSelf);
-    }
 
-    // Job 27 rule: the award comes once; a second login, and the next start signing in again, give nothing
-    [Fact]
-    public void LoginAwardIsGivenOnce()
-    {
-        Assert.Contains("FacebookRemindDialog closed", Play("IntroDialog.Show 0", "FacebookRemindDialog.LoginPressed"));
-        Play("GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
+        Play("SocialDialog.LoginButtonPressed");
         FB.Reset();
         IList<string> restart = Player.Start();
         Assert.True(FB.IsLoggedIn);
