@@ -261,27 +261,22 @@ public class MetaJobsTests : GameTest
         Data.ItemCounts[1] = 10;
         Data.BonusTime = DateTime.Now.AddHours(-17);
         Play("pause");
-        IList<string> shown = Player.Start();
+        // Only the ten minutes of cookies can be drawn
+        BonusManager.Bonus[] bonuses = BonusManager.Bonuses;
+        BonusManager.Bonuses = new[] { bonuses[3] };
+        IList<string> shown;
+        try
+        {
+            shown = Player.Start();
+        }
+        finally
+        {
+            BonusManager.Bonuses = bonuses;
+        }
         Assert.Contains("BonusDialog opened", shown);
         Assert.True((DateTime.Now - Data.BonusTime).TotalMinutes < 1);
-        string text = Game.BonusDialog.Text.text;
-        BonusManager.Bonus bonus = BonusManager.Bonuses.Single(b => text.StartsWith(b.Description));
-        if (bonus.Which < 2)
-        {
-            Assert.True(Data.Cookies >= 1000 + 1000.0 * bonus.Value);
-        }
-        else if (bonus.Which < 5)
-        {
-            Assert.True(Data.Cookies >= 1000 + 10 * bonus.Value * 60);
-        }
-        else if (bonus.Which < 9)
-        {
-            Assert.True(Data.PowerupTimers[bonus.Which - 5] > 0);
-        }
-        else
-        {
-            Assert.Equal(bonus.Which == 9 ? 5f : 10f, Data.CoinBalance);
-        }
+        Assert.Equal(bonuses[3].Description + " (6,000).", Game.BonusDialog.Text.text);
+        Assert.Equal(1000 + 6000 + 10 * PlayerLoop.FrameTime, Data.Cookies, 1e-3); // and one frame of production
 
         shown = Play("BonusDialogController.ClosePressed", "wait 0.1");
         Assert.Contains("SkillGame1Dialog opened", shown);
