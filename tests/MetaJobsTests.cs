@@ -6,6 +6,7 @@ using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using Facebook.Unity;
 using UnityEngine;
+using UnityEngine.Purchasing;
 using Xunit;
 
 public class MetaJobsTests : GameTest
@@ -34,9 +35,9 @@ public class MetaJobsTests : GameTest
         return AudioManager.Instance.GetComponentsInChildren<AudioSource>().Any(s => s.clip == AudioManager.Instance.AudioClips[clip]);
     }
 
-    // Job 9: a coin purchase is answered unpaid; the free ad row grants 5 coins.
+    // Job 9: a coin purchase is answered unpaid; paid, each press gives one pack; the free ad row grants 5 coins.
     [Fact]
-    public void CoinShopPurchaseIsUnpaidAndTheAdGivesFiveCoins()
+    public void CoinShopPaysOnlyWhenTheStorePaysAndTheAdGivesFiveCoins()
     {
         List<string> shown = Play("IntroDialog.Show 0", "GameController.ShowCoinShopDialog");
         Assert.Contains("CoinsShopDialog opened", shown);
@@ -47,9 +48,18 @@ public class MetaJobsTests : GameTest
         Assert.Equal(0f, Data.CoinBalance);
         Assert.Equal(0.0, Data.Cookies);
 
+        // The coin achievements taken, so that only the packs pay
+        for (int i = 0; i < Data.AchievementUnlocks.Count; i++)
+        {
+            Data.AchievementUnlocks[i] = true;
+        }
+        UnityPurchasing.StorePays = true;
+        Play("ShopItemPrefab#1.BuyPressed", "ShopItemPrefab#1.BuyPressed", "wait 0.2");
+        Assert.Equal(200f, Data.CoinBalance);
+
         shown = Play("ShopItemPrefab#0.BuyPressed");
-        Assert.Equal(5f, Data.CoinBalance);
-        Assert.Contains("[CoinsShopDialog/Balance] 5", shown);
+        Assert.Equal(205f, Data.CoinBalance);
+        Assert.Contains("[CoinsShopDialog/Balance] 205", shown);
     }
 
     // Job 10: evolving asks twice, resets the run and raises the evolution with its bonuses.
@@ -235,27 +245,22 @@ public class MetaJobsTests : GameTest
         Data.ItemCounts[1] = 10;
         Data.BonusTime = DateTime.Now.AddHours(-17);
         Play("pause");
-        IList<string> shown = Player.Start();
+        // Only the ten minutes of cookies can be drawn
+        BonusManager.Bonus[] bonuses = BonusManager.Bonuses;
+        BonusManager.Bonuses = new[] { bonuses[3] };
+        IList<string> shown;
+        try
+        {
+            shown = Player.Start();
+        }
+        finally
+        {
+            BonusManager.Bonuses = bonuses;
+        }
         Assert.Contains("BonusDialog opened", shown);
         Assert.True((DateTime.Now - Data.BonusTime).TotalMinutes < 1);
-        string text = Game.BonusDialog.Text.text;
-        BonusManager.Bonus bonus = BonusManager.Bonuses.Single(b => text.StartsWith(b.Description));
-        if (bonus.Which < 2)
-        {
-            Assert.True(Data.Cookies >= 1000 + 1000.0 * bonus.Value);
-        }
-        else if (bonus.Which < 5)
-        {
-            Assert.True(Data.Cookies >= 1000 + 10 * bonus.Value * 60);
-        }
-        else if (bonus.Which < 9)
-        {
-            Assert.True(Data.PowerupTimers[bonus.Which - 5] > 0);
-        }
-        else
-        {
-            Assert.Equal(bonus.Which == 9 ? 5f : 10f, Data.CoinBalance);
-        }
+        Assert.Equal(bonuses[3].Description + " (6,000).", Game.BonusDialog.Text.text);
+        Assert.Equal(1000 + 6000 + 10 * PlayerLoop.FrameTime, Data.Cookies, 1e-3); // and one frame of production
 
         shown = Play("BonusDialogController.ClosePressed", "wait 0.1");
         Assert.Contains("SkillGame1Dialog opened", shown);
