@@ -201,7 +201,7 @@ public class MinigameJobsTests : GameTest
         Draws(13, 11);
         Assert.Contains("[HiLoGame/Winnings] Congratulations you won 5 coins!", Play("HiLoGameController.LowerPressed"));
         Assert.Equal(5, Data.CoinBalance);
-        Assert.False(Game.HiLoGame.HigherButton.interactable);
+        Assert.Equal(new[] { "! HiLoGame/HigherButton is switched off" }, Player.Execute("HiLoGameController.HigherPressed"));
     }
 
     // 23: memory: each pair pays 2 coins or 15 seconds of production plus one per evolution; all twelve end it

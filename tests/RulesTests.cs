@@ -79,4 +79,44 @@ public class RulesTests : GameTest
             Assert.Equal(before + mod.Extra / 100, ModsManager.CalculateModCookieMultiplier(), 9);
         }
     }
+
+    // The rule every count on screen rests on
+    [Fact]
+    public void NumbersReadWithSeparatorsBelowAMillionAndWordsAbove()
+    {
+        Assert.Equal("0.1", Utils.NumberToString(0.1));
+        Assert.Equal("1,234.6", Utils.NumberToString(1234.56));
+        Assert.Equal("1,235", Utils.NumberToString(1234.56, true));
+        Assert.Equal("999,999", Utils.NumberToString(999999, true));
+        Assert.Equal("1 million", Utils.NumberToString(1e6));
+        Assert.Equal("1.235 million", Utils.NumberToString(1234567, true));
+        Assert.Equal("2.5 billion", Utils.NumberToString(2.5e9));
+        Assert.Equal("1 tretrigintillion", Utils.NumberToString(1e102, true));
+    }
+
+    // Job 28 rule: scores posted in compressed form keep their order and read back to six digits
+    [Fact]
+    public void CompressedScoresKeepOrderAndDecompressToSixDigits()
+    {
+        double[] scores = { 0, 1, 999, 1000, 123456, 1234567, 9999995, 1e12, 3.5e20, 1e102 };
+        for (int i = 1; i < scores.Length; i++)
+        {
+            Assert.True(Utils.CompressScore(scores[i - 1]) < Utils.CompressScore(scores[i]));
+        }
+        Assert.Equal(999, Utils.DecompressScore(Utils.CompressScore(999)));
+        Assert.Equal(1234570, Utils.DecompressScore(Utils.CompressScore(1234567)), 3);
+        Assert.Equal(3.5e20, Utils.DecompressScore(Utils.CompressScore(3.5e20)), 1e15);
+    }
+
+    // Job 28 rule: the leaderboard's positions
+    [Fact]
+    public void OrdinalSuffixes()
+    {
+        string[] expected = { "1st", "2nd", "3rd", "11th", "12th", "13th", "21st" };
+        int[] numbers = { 1, 2, 3, 11, 12, 13, 21 };
+        for (int i = 0; i < numbers.Length; i++)
+        {
+            Assert.Equal(expected[i], Utils.AddOrdinalSuffice(numbers[i]));
+        }
+    }
 }
