@@ -1,5 +1,7 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
 
@@ -229,12 +231,31 @@ public class Archon : MonoBehaviour
 
         BinaryFormatter bf = new BinaryFormatter();       
         MemoryStream ms    = new MemoryStream();
+        bf.Binder = new SaveBinder();
         
         ms.Write(data, index, data.Length - index);
         ms.Seek(0, SeekOrigin.Begin);
         game_data = bf.Deserialize(ms) as GameData;
 
         return game_data;
+    }
+
+    // The types a save holds: the backup's bytes come from the server, so they are read as these alone
+    static readonly Type[] _SaveTypes = new Type[] { typeof(GameData), typeof(RandomEventsManager.RandomEventProgress),
+        typeof(List<float>), typeof(List<bool>), typeof(List<int>), typeof(List<double>), typeof(List<RandomEventsManager.RandomEventProgress>),
+        typeof(Dictionary<string, int>), typeof(KeyValuePair<string, int>), Type.GetType("System.Collections.Generic.GenericEqualityComparer`1[System.String]") };
+
+    class SaveBinder : SerializationBinder
+    {
+        public override Type BindToType(string assemblyName, string typeName)
+        {
+            Type type = Type.GetType(typeName + ", " + assemblyName);
+            if (type == null || Array.IndexOf(_SaveTypes, type) < 0)
+            {
+                throw new SerializationException("Not a save: " + typeName);
+            }
+            return type;
+        }
     }
 
 
