@@ -47,11 +47,11 @@ public class DataServer
 		UnityWebRequest www;
 		if( use_second )
 		{
-			www = UnityWebRequest.Post( _Url2 + ":" + _Port, base64 );
+			www = UnityWebRequest.Post( new UriBuilder( _Url2 ) { Port = int.Parse( _Port ) }.ToString(), base64 );
 		}
 		else
 		{
-			www = UnityWebRequest.Post( _Url + ":" + _Port, base64 );
+			www = UnityWebRequest.Post( new UriBuilder( _Url ) { Port = int.Parse( _Port ) }.ToString(), base64 );
 		}
 
 		yield return www.Send();
@@ -171,11 +171,11 @@ public class DataServer
 		UnityWebRequest www;
 		if( use_second )
 		{
-			www = UnityWebRequest.Post( _Url2 + ":" + _Port, base64 );
+			www = UnityWebRequest.Post( new UriBuilder( _Url2 ) { Port = int.Parse( _Port ) }.ToString(), base64 );
 		}
 		else
 		{
-			www = UnityWebRequest.Post( _Url + ":" + _Port, base64 );
+			www = UnityWebRequest.Post( new UriBuilder( _Url ) { Port = int.Parse( _Port ) }.ToString(), base64 );
 		}
 		yield return www.Send();
 		if( www.isNetworkError )
