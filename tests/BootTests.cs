@@ -1,3 +1,5 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 public class BootTests : GameTest
@@ -8,5 +10,10 @@ public class BootTests : GameTest
         Assert.Contains("IntroDialog opened", FirstScreen);
         Assert.Contains(FirstScreen, line => line.StartsWith("[ItemPrefab#0/"));
         Assert.False(Data.FirstRun);
+
+        // the boot loads the game once, and leaves no load waiting before the next
+        AsyncOperation load = SceneManager.LoadSceneAsync("Game");
+        Play("wait 0.1");
+        Assert.True(load.isDone);
     }
 }

@@ -14,7 +14,6 @@ public class BootManager : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(LoadGame());
         StartGame();
     }
 
