@@ -144,6 +144,8 @@ public class MetaJobsTests : GameTest
         Data.TotalCookies = 1234;
         Data.Blessings = 7;
         Data.AchievementUnlocks[1] = true;
+        Data.ItemCounts[0] = 2;
+        Game.Recalculate();
         List<string> shown = Play("IntroDialog.Show 0", "GameController.ShowStatsPressed");
         Assert.Contains("StatsDialog opened", shown);
         string stats = shown.Single(l => l.StartsWith("[StatsDialog/Stats]"));
@@ -153,6 +155,7 @@ public class MetaJobsTests : GameTest
         Assert.Contains("Lifetime cookies tapped:</b> 4,321.", stats);
         Assert.Contains("Total achievements earned:</b> 1 / " + AchsManager.GetAchievementsCount() + ".", stats);
         Assert.Contains("Total cookies created:</b> 1,234.", stats);
+        Assert.Contains("Total items owned:</b> 2.", stats);
         Assert.Contains("Total blessings encountered:</b> 7.", stats);
         Assert.Contains("Offline cookie generation percentage:</b> 20%.", stats);
     }
@@ -173,6 +176,7 @@ public class MetaJobsTests : GameTest
         Assert.Equal(0, Data.Options["lo_notes"]);
         Assert.Equal(0, Data.Options["60hz"]);
         Assert.Equal(1, Data.Options["auto_buy"]);
+        Assert.Equal(30, Application.targetFrameRate);
 
         Data.TotalCookies = 20;
         Play("GameController.CookiePressed", "wait 1");

@@ -159,10 +159,13 @@ public class MinigameJobsTests : GameTest
         Assert.Equal(new[] { "! UFOEvent is hidden" }, Player.Execute("UFOEvent.Pressed"));
     }
 
-    // 21: the fortune card game gives one unlocked item free, whatever the buy amount
+    // 21: the fortune card game comes once an item is unlocked, and gives one unlocked item free, whatever the buy amount
     [Fact]
     public void CardGameAwardsAFreeItem()
     {
+        Data.CurrentEvolution = 2;
+        Game.CheckAndShowMinigames();
+        Assert.False(Game.CardButton.activeSelf);
         Data.ItemUnlocks[0] = Data.ItemUnlocks[1] = true;
         Play("GameController.SetBuyAmount 10");
         OpenMinigame(2, Game.CardButton, "GameController.StartCardGame");
@@ -190,17 +193,20 @@ public class MinigameJobsTests : GameTest
         Assert.Contains("HiLoGame closed", Play("wait 2.1"));
     }
 
-    // 22: a wrong guess ends the game with the last right card's coins
+    // 22: a wrong guess, the last one too, ends the game with the last right card's coins
     [Fact]
     public void HiLoWrongGuessEndsTheGame()
     {
         Draws(13, 6);
         OpenMinigame(5, Game.HiLoButton, "GameController.StartHiLoGame");
-        Draws(13, 9);
-        Play("HiLoGameController.HigherPressed");
+        foreach (int card in new[] { 9, 7, 10, 8 })
+        {
+            Draws(13, card);
+            Play(card > 8 ? "HiLoGameController.HigherPressed" : "HiLoGameController.LowerPressed");
+        }
         Draws(13, 11);
-        Assert.Contains("[HiLoGame/Winnings] Congratulations you won 5 coins!", Play("HiLoGameController.LowerPressed"));
-        Assert.Equal(5, Data.CoinBalance);
+        Assert.Contains("[HiLoGame/Winnings] Congratulations you won 20 coins!", Play("HiLoGameController.LowerPressed"));
+        Assert.Equal(20, Data.CoinBalance);
         Assert.Equal(new[] { "! HiLoGame/HigherButton is switched off" }, Player.Execute("HiLoGameController.HigherPressed"));
     }
 

@@ -58,7 +58,7 @@ public class HiLoGameController : DialogController
         cc.Set((eItem)chosen, Coins[Current].ToString());
         Fronts[Current].SetActive(true);
 
-        if (Current >= 5)
+        if (Current >= 5 && chosen > LastChosen)
         {
             Finished(true);
         }
@@ -85,7 +85,7 @@ public class HiLoGameController : DialogController
         cc.Set((eItem)chosen, Coins[Current].ToString());
         Fronts[Current].SetActive(true);
 
-        if (Current >= 5)
+        if (Current >= 5 && chosen < LastChosen)
         {
             Finished(true);
         }
@@ -104,7 +104,7 @@ public class HiLoGameController : DialogController
 	{
         var data = Archon.Instance.GameData;
 
-        if (Current >= 5) Current = 6;
+        if (won) Current = 6;
 
         data.CoinBalance += Coins[Current-1];
 

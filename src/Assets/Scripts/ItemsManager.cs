@@ -61,7 +61,7 @@ public class ItemsManager
         int count = 0;
         foreach (var unlock in data.ItemUnlocks)
         {
-            count++;
+            if (unlock) count++;
         }
         return count;
     }
@@ -70,7 +70,7 @@ public class ItemsManager
     {
         var data = Archon.Instance.GameData;
         int count = 0;
-        for (int i = 1; i < MAX_ITEMS; i++) count += data.ItemCounts[i];
+        for (int i = 0; i < MAX_ITEMS; i++) count += data.ItemCounts[i];
         return count;
     }
 

@@ -119,13 +119,11 @@ public class SettingsDialogController : DialogController {
         {
             gd.Options["auto_buy"] = 1;
             this.AutoBuyButton.sprite = this.ToggleSprites[1];
-            Application.targetFrameRate = 60;
         }
         else
         {
             gd.Options["auto_buy"] = 0;
             this.AutoBuyButton.sprite = this.ToggleSprites[0];
-            Application.targetFrameRate = 30;
         }
     }
 
