@@ -102,6 +102,15 @@ public class SocialJobsTests : GameTest
         Assert.Equal(new[] { "Bob" }, Rows());
     }
 
+    // Job 29: a request without data, as an invite is sent, is listed with the gifts
+    [Fact]
+    public void ARequestWithoutDataIsListed()
+    {
+        UseGraph("{ " + Friends + ", \"requests\": [ { \"from\": \"3\", \"message\": \"Join me\" } ] }");
+        Login();
+        Assert.Contains("[Prefab#0/Message] Join me", Play("SocialDialog.GiftButtonPressed"));
+    }
+
     // Job 29: send a boost to the friends, then not again within 4 hours
     [Fact]
     public void ABoostIsSentOncePerFourHours()

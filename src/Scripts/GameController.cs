@@ -1534,7 +1534,7 @@ public class GameController : MonoBehaviour
                             FacebookRemindDialog.gameObject.SetActive(true);
                         }
                     }
-                    else
+                    else if (login)
                     {
                         HandleFacebookLogin();
                     }

@@ -184,7 +184,7 @@ public class FacebookManager
 				request.From.Name = (string)from["name"];
 				request.From.Url = PictureUrl((string)from["id"]);
 				request.Message = (string)item["message"];
-				request.Data = (string)item["data"];
+				request.Data = item.ContainsKey("data") ? (string)item["data"] : null;
 				_AppRequests.Add(request);
 			}
 			callback(true);

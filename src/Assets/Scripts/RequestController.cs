@@ -71,7 +71,7 @@ public class RequestController : MonoBehaviour
             }
 
             // Handle requests
-            if( Entry.Data == "freecookies1" )
+            if( success && Entry.Data == "freecookies1" )
             {
                 RandomEventsManager.StartCookieShower(GameController.Canvas);
                 GameController.ShowExtraNotification((int)RandomEventsNotifyStates.NOTIFY_COOKIE_SHOWER, sender + " sent you a cookie shower, catch the cookies before they escape!");

@@ -106,13 +106,14 @@ namespace Facebook.Unity
                 return Data(_Friends.Prepend(Player).Where(u => u.Score != null).OrderByDescending(u => u.Score)
                     .Select(u => new Dictionary<string, object> { { "score", u.Score.Value }, { "user", UserData(u) } }));
             }
+            // as the Graph API does, a request without data has no data field
             if (method == HttpMethod.GET && path == "me/apprequests")
             {
                 return Data(_Requests.Where(r => r.To == Player.Id).Select(r => new Dictionary<string, object>
                 {
                     { "id", r.Id }, { "from", UserData(FindUser(r.From) ?? new User { Id = r.From, Name = r.From }) },
                     { "message", r.Message }, { "data", r.Data }
-                }));
+                }.Where(f => f.Value != null).ToDictionary(f => f.Key, f => f.Value)));
             }
             if (method == HttpMethod.DELETE && parts.Length == 1 && _Requests.RemoveAll(r => r.Id == path && r.To == Player.Id) > 0)
             {

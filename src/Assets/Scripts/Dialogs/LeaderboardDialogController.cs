@@ -27,7 +27,7 @@ public class LeaderboardDialogController : DialogController {
 				// Reload the leaderboard.
 				fmanager.LoadLeaderboard(
 					delegate(bool success2) {
-						if (success) {
+						if (success2) {
 							this.Refresh();
 							this.Loaded = true;
 						}
