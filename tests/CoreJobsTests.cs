@@ -195,6 +195,7 @@ public class CoreJobsTests : GameTest
         Data.ItemCounts.RemoveRange(10, 3);
         Data.ItemUnlocks.RemoveRange(10, 3);
         Data.ItemCookiesProduced.RemoveRange(10, 3);
+        Data.Upgrades.RemoveRange(10, Data.Upgrades.Count - 10);
         Data.ModStates.RemoveRange(80, Data.ModStates.Count - 80);
         Data.PowerupTimers.RemoveRange(9, 2);
         Data.AchievementUnlocks.RemoveRange(5, Data.AchievementUnlocks.Count - 5);
@@ -205,6 +206,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(0, Data.ItemCounts[12]);
         Assert.Equal(13, Data.ItemUnlocks.Count);
         Assert.Equal(13, Data.ItemCookiesProduced.Count);
+        Assert.Equal(Enumerable.Repeat(-1, 3), Data.Upgrades.Skip(10));
         Assert.Equal(ModsManager.GetMaxMods(), Data.ModStates.Count);
         Assert.Equal(PowerupsManager.GetMaxPowerups(), Data.PowerupTimers.Count);
         Assert.Equal(AchsManager.GetAchievementsCount(), Data.AchievementUnlocks.Count);

@@ -119,12 +119,12 @@ public class GameData
         }
 
         int upgrade_count = UpgradesManager.GetUpgradesCount();
-        dif = upgrade_count - Upgrades.Count;
+        dif = 13 - Upgrades.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
             {
-                Upgrades.Add(0);
+                Upgrades.Add(-1);
             }
         }
 
