@@ -14,12 +14,12 @@ public class RulesTests : GameTest
         Assert.Equal(1, UpgradesManager.GetUpgradeLevel(grandma1));
         Assert.Equal(9, UpgradesManager.GetUpgradeLevel(grandma1 + 8));
 
-        // 5 grandmas reach levels 1 and 2: unlocked now, counted from the next check
+        // 5 grandmas reach levels 1 and 2: unlocked and counted at once, flashed once
         Data.ItemCounts[(int)eItem.Grandma] = 5;
         List<eItem> flashed = new List<eItem>();
-        Assert.Equal(0, UpgradesManager.CountUnlockedUpgradesAndUpgrade(flashed.Add));
-        Assert.Equal(new[] { eItem.Grandma, eItem.Grandma }, flashed);
         Assert.Equal(2, UpgradesManager.CountUnlockedUpgradesAndUpgrade(flashed.Add));
+        Assert.Equal(2, UpgradesManager.CountUnlockedUpgradesAndUpgrade(flashed.Add));
+        Assert.Equal(new[] { eItem.Grandma, eItem.Grandma }, flashed);
         Assert.True(UpgradesManager.IsUpgradeUnlocked(grandma1 + 1));
         Assert.False(UpgradesManager.IsUpgradeUnlocked(grandma1 + 2));
 

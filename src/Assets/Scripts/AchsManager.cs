@@ -650,7 +650,7 @@ public class AchsManager
 
 			data.AchievementUnlocks[id] = true;
 
-			data.CoinBalance += achievement.Reward;
+			data.CoinBalance += achievement.Reward * (Archon.WebOnly ? 2 : 1);
 
 			Archon.Instance.SaveGame();
 

@@ -75,6 +75,12 @@ public class AdsController : MonoBehaviour
         }
         else if (ev.Contains("HIDDENREWARDED"))
         {
+            // Closed before the reward: the ad paid nothing
+            if (RewardedCompleteCallback != null)
+            {
+                RewardedCompleteCallback(0);
+            }
+            RewardedCompleteCallback = null;
             CacheRewarded();
         }
     }

@@ -19,7 +19,7 @@ public class AchievementPopup : MonoBehaviour {
 	private int ID;
 
 	void Update() {
-		this.CurrentTime += Time.fixedDeltaTime;
+		this.CurrentTime += Time.deltaTime;
 		if (this.CurrentTime > 5f) {
 			this.Hide();
 		}

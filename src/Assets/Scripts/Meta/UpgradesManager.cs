@@ -122,6 +122,7 @@ public class UpgradesManager
                 if (gameData.ItemCounts[(int)item] >= Upgrades[i].UnlockCount)
                 {
                     gameData.UpgradeStates[i] = (int)eModState.Unlocked;
+                    unlocked_count++;
 
                     if (null != unlock_callback)
                         unlock_callback(item);

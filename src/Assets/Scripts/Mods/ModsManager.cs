@@ -241,6 +241,7 @@ public class ModsManager
 				if(has_enough)
 				{
 					gameData.ModStates[i] = (int)eModState.Unlocked;
+					unlocked_count++;
 
 					if(null != unlock_callback)
 						unlock_callback(mod.MainItem, mod.MinorItem);
