@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Job 31: backup and restore through the social dialog, against the stand-in backup server on a free loopback port
+// Backup and restore through the social dialog, against the stand-in backup server on a free loopback port
 public class BackupServerTests : GameTest
 {
     BackupServer _Server = new BackupServer().Start();

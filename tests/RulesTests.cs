@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using Xunit;
 
-// The rules the upgrade and mod jobs rest on, run in the game as the scenes start it
+// The rules that upgrades, mods and scores rest on, run in the game as the scenes start it
 public class RulesTests : GameTest
 {
-    // Job 6 rule: each item's nine levels unlock by its count and cost less after evolving
+    // Each item's nine levels unlock by its count and cost less after evolving
     [Fact]
     public void UpgradesUnlockByItemCountAndCostLessWithEvolution()
     {
@@ -36,7 +36,7 @@ public class RulesTests : GameTest
         Assert.Equal(750, UpgradesManager.GetUpgradeCost(grandma1), 6);
     }
 
-    // Jobs 6 and 7 rule: production doubles with each upgrade level and each mod of its item
+    // Production doubles with each upgrade level and each mod of its item
     [Fact]
     public void EachUpgradeAndGrandmaModLevelDoublesProduction()
     {
@@ -54,7 +54,7 @@ public class RulesTests : GameTest
         Assert.Equal(8 * 3, UpgradesManager.ApplyUpgrade(eItem.Finger, 3));
     }
 
-    // Job 7 rule: the last three cookie flavours unlock by cookies made and raise the cookie multiplier
+    // The last three cookie flavours unlock by cookies made and raise the cookie multiplier
     [Fact]
     public void LastCookieFlavoursUnlockByCookiesAndAddTheirMultiplier()
     {
@@ -94,7 +94,7 @@ public class RulesTests : GameTest
         Assert.Equal("1 tretrigintillion", Utils.NumberToString(1e102, true));
     }
 
-    // Job 28 rule: scores posted in compressed form keep their order and read back to six digits
+    // Scores posted in compressed form keep their order and read back to six digits
     [Fact]
     public void CompressedScoresKeepOrderAndDecompressToSixDigits()
     {
@@ -108,7 +108,7 @@ public class RulesTests : GameTest
         Assert.Equal(3.5e20, Utils.DecompressScore(Utils.CompressScore(3.5e20)), 1e15);
     }
 
-    // Job 28 rule: the leaderboard's positions
+    // The leaderboard's positions
     [Fact]
     public void OrdinalSuffixes()
     {

@@ -5,7 +5,7 @@ using System.Linq;
 using Facebook.Unity;
 using Xunit;
 
-public class SocialJobsTests : GameTest
+public class SocialTests : GameTest
 {
     static readonly string Friends = "\"friends\": [ { \"id\": \"2\", \"name\": \"Ann\", \"score\": " + Utils.CompressScore(2e6)
         + " }, { \"id\": \"3\", \"name\": \"Bob\", \"score\": " + Utils.CompressScore(100) + " } ]";
@@ -33,7 +33,7 @@ public class SocialJobsTests : GameTest
         return Play("GameController.SocialButtonPressed", "SocialDialog.LoginButtonPressed");
     }
 
-    // Job 27: Facebook login gives the award once; a second login, and the next start signing in again, give nothing
+    // Facebook login gives the award once; a second login, and the next start signing in again, give nothing
     [Fact]
     public void LoginGivesTheAwardOnce()
     {
@@ -57,7 +57,7 @@ public class SocialJobsTests : GameTest
         Assert.Equal(1, Data.PowerupsUsed);
     }
 
-    // Job 28: your posted score ranked among the friends' scores
+    // Your posted score ranked among the friends' scores
     [Fact]
     public void LeaderboardRanksYourScoreAmongFriends()
     {
@@ -76,7 +76,7 @@ public class SocialJobsTests : GameTest
         Assert.Contains("[Prefab#2/Position] 3rd", shown);
     }
 
-    // Job 29: list the gifts and accept one: cookie shower, friend cookies, the gift counter
+    // List the gifts and accept one: cookie shower, friend cookies, the gift counter
     [Fact]
     public void AcceptingAGiftStartsACookieShowerAndGivesFriendCookies()
     {
@@ -102,7 +102,7 @@ public class SocialJobsTests : GameTest
         Assert.Equal(new[] { "Bob" }, Rows());
     }
 
-    // Job 29: a request without data, as an invite is sent, is listed with the gifts
+    // A request without data, as an invite is sent, is listed with the gifts
     [Fact]
     public void ARequestWithoutDataIsListed()
     {
@@ -111,7 +111,7 @@ public class SocialJobsTests : GameTest
         Assert.Contains("[Prefab#0/Message] Join me", Play("SocialDialog.GiftButtonPressed"));
     }
 
-    // Job 29: send a boost to the friends, then not again within 4 hours
+    // Send a boost to the friends, then not again within 4 hours
     [Fact]
     public void ABoostIsSentOncePerFourHours()
     {
@@ -130,7 +130,7 @@ public class SocialJobsTests : GameTest
         Assert.Equal("Send Boost", Game.RequestsDialog.GiftButtonText.text);
     }
 
-    // Job 30: invite shows the request dialog sent to the friends
+    // Invite shows the request dialog sent to the friends
     [Fact]
     public void InviteReachesTheFriends()
     {

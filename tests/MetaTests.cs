@@ -9,7 +9,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
 
-public class MetaJobsTests : GameTest
+public class MetaTests : GameTest
 {
     // Saves as the game does, but with the save time given.
     void SaveAt(DateTime time)
@@ -35,7 +35,7 @@ public class MetaJobsTests : GameTest
         return AudioManager.Instance.GetComponentsInChildren<AudioSource>().Any(s => s.clip == AudioManager.Instance.AudioClips[clip]);
     }
 
-    // Job 9: a coin purchase is answered unpaid; paid, each press gives one pack; the free ad row grants 5 coins.
+    // A coin purchase is answered unpaid; paid, each press gives one pack; the free ad row grants 5 coins.
     [Fact]
     public void CoinShopPaysOnlyWhenTheStorePaysAndTheAdGivesFiveCoins()
     {
@@ -62,7 +62,7 @@ public class MetaJobsTests : GameTest
         Assert.Contains("[CoinsShopDialog/Balance] 205", shown);
     }
 
-    // Job 10: evolving asks twice, resets the run and raises the evolution with its bonuses.
+    // Evolving asks twice, resets the run and raises the evolution with its bonuses.
     [Fact]
     public void EvolveConfirmsTwiceResetsAndGivesBonuses()
     {
@@ -87,7 +87,7 @@ public class MetaJobsTests : GameTest
         Assert.Equal(1.2, Data.Cookies, 1e-6);
     }
 
-    // Job 10: insurance keeps 30% of the banked cookies, protection keeps them all and goes first.
+    // Insurance keeps 30% of the banked cookies, protection keeps them all and goes first.
     [Fact]
     public void InsuranceKeepsThirtyPercentAndProtectionKeepsAll()
     {
@@ -113,7 +113,7 @@ public class MetaJobsTests : GameTest
         Assert.Equal(-100f, Data.PowerupTimers[(int)ePowerup.EvolutionInsurance]);
     }
 
-    // Job 11: an achievement unlocks, pops up, pays coins, is listed, and can be shared.
+    // An achievement unlocks, pops up, pays coins, is listed, and can be shared.
     [Fact]
     public void AchievementUnlocksPopsUpPaysIsListedAndShared()
     {
@@ -134,7 +134,7 @@ public class MetaJobsTests : GameTest
         Assert.Contains("ShareLink https://apps.facebook.com/cookieclickerstw Cookie Clicker Save the World Achievement Unlocked!: I just unlocked Noob Pants - Created 10 cookies.", output);
     }
 
-    // Job 12: the stats dialog shows the numbers kept in GameData.
+    // The stats dialog shows the numbers kept in GameData.
     [Fact]
     public void StatsShowTheGameData()
     {
@@ -160,7 +160,7 @@ public class MetaJobsTests : GameTest
         Assert.Contains("Offline cookie generation percentage:</b> 20%.", stats);
     }
 
-    // Job 13: the settings toggles change GameData and the audio, and are kept by the save.
+    // The settings toggles change GameData and the audio, and are kept by the save.
     [Fact]
     public void SettingsToggleMusicSoundNotificationsEnergySaverAndAutoBuy()
     {
@@ -196,7 +196,7 @@ public class MetaJobsTests : GameTest
         Assert.True(Played(AudioManager.SFX_CRUNCH));
     }
 
-    // Job 14: the low-cookies hint and the notification dialog slide in and are tapped away.
+    // The low-cookies hint and the notification dialog slide in and are tapped away.
     [Fact]
     public void LowCookiesHintAndNotificationSlideInAndAreTappedAway()
     {
@@ -219,7 +219,7 @@ public class MetaJobsTests : GameTest
         Assert.Equal(450f, SlideX(Game.NotificationDialog), 1f);
     }
 
-    // Job 16: a restart after time away pays the offline cookies; watching the ad pays them again.
+    // A restart after time away pays the offline cookies; watching the ad pays them again.
     [Fact]
     public void OfflineEarningsOnRestartAndTheAdPaysThemAgain()
     {
@@ -240,7 +240,7 @@ public class MetaJobsTests : GameTest
         Assert.InRange(Data.Cookies - before, cps * 90, cps * 91);
     }
 
-    // Job 17: a bonus a day: the bonus dialog pays its bonus, then the granny tapping game pays coins.
+    // A bonus a day: the bonus dialog pays its bonus, then the granny tapping game pays coins.
     [Fact]
     public void DailyBonusPaysAndTheGrannyGamePaysCoins()
     {
@@ -278,7 +278,7 @@ public class MetaJobsTests : GameTest
         Assert.Equal(coins + prize, Data.CoinBalance);
     }
 
-    // Job 32: rate and support open their pages; rating earns its achievement once.
+    // Rate and support open their pages; rating earns its achievement once.
     [Fact]
     public void HelpRateAndSupportOpenTheirPages()
     {
@@ -289,7 +289,7 @@ public class MetaJobsTests : GameTest
         Assert.False(Game.HelpDialog.RateButton.activeSelf);
     }
 
-    // Job 33: Escape opens the exit dialog, again closes it; its exit button quits.
+    // Escape opens the exit dialog, again closes it; its exit button quits.
     [Fact]
     public void EscapeOpensAndClosesTheExitDialog()
     {
@@ -299,7 +299,7 @@ public class MetaJobsTests : GameTest
         Assert.True(Player.Quit);
     }
 
-    // Job 34: the debug panel shows, doubles the game speed, resets it, and closes.
+    // The debug panel shows, doubles the game speed, resets it, and closes.
     [Fact]
     public void DebugPanelDoublesAndResetsTheGameSpeed()
     {

@@ -6,7 +6,7 @@ using System.Runtime.Serialization.Formatters.Binary;
 using UnityEngine;
 using Xunit;
 
-public class CoreJobsTests : GameTest
+public class CoreTests : GameTest
 {
     static string[] Taps(int n)
     {
@@ -25,7 +25,7 @@ public class CoreJobsTests : GameTest
         return Archon.CreateGameData(Convert.FromBase64String(PlayerPrefs.GetString("save")), 0);
     }
 
-    // Job 2: a tap adds a cookie and the counter shows it.
+    // A tap adds a cookie and the counter shows it.
     [Fact]
     public void TappingTheCookieCountsUp()
     {
@@ -35,7 +35,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(2, Data.TappedCookies);
     }
 
-    // Job 3: owned items make cookies every second, while the game is not paused.
+    // Owned items make cookies every second, while the game is not paused.
     [Fact]
     public void OwnedItemsProduceCookiesOverTime()
     {
@@ -49,7 +49,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(before + 20, Data.Cookies, 0.5);
     }
 
-    // Job 4: the amount buttons set how many a row buys; a right click buys ten.
+    // The amount buttons set how many a row buys; a right click buys ten.
     [Fact]
     public void AmountButtonsAndRightClickBuyThatMany()
     {
@@ -69,7 +69,7 @@ public class CoreJobsTests : GameTest
         Assert.False(Game.NotEnoughCookies.activeSelf);
     }
 
-    // Job 4: an amount beyond the cookies buys what they pay for and says there are not enough.
+    // An amount beyond the cookies buys what they pay for and says there are not enough.
     [Fact]
     public void AmountBeyondTheCookiesBuysWhatTheyPayAndSaysNotEnough()
     {
@@ -83,7 +83,7 @@ public class CoreJobsTests : GameTest
         Assert.False(Game.NotEnoughCookies.activeSelf);
     }
 
-    // Job 5: a row unlocks once its cost has been earned, then its info dialog opens.
+    // A row unlocks once its cost has been earned, then its info dialog opens.
     [Fact]
     public void ItemUnlocksAsCookiesAreEarnedAndShowsItsInfo()
     {
@@ -99,7 +99,7 @@ public class CoreJobsTests : GameTest
         Assert.Contains("ItemInfoDialog closed", Play("ItemInfoDialog.OkPressed", "wait 0.1"));
     }
 
-    // Job 6: one Finger unlocks its first upgrade; bought from the list's info dialog it doubles the Finger.
+    // One Finger unlocks its first upgrade; bought from the list's info dialog it doubles the Finger.
     [Fact]
     public void UpgradeUnlocksIsListedAndBuyingItDoublesTheFinger()
     {
@@ -127,7 +127,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(before + 2, Data.Cookies, 0.01);
     }
 
-    // Job 6: with auto-buy on in the settings, tapping an unlocked upgrade buys it at once.
+    // With auto-buy on in the settings, tapping an unlocked upgrade buys it at once.
     [Fact]
     public void AutoBuyBuysTheUpgradeWithoutItsDialog()
     {
@@ -141,7 +141,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(1015 - 15 - 150, Data.Cookies, 0.5);
     }
 
-    // Job 7: a mod unlocks by item counts, is listed, shows its info and, bought, doubles the Grandmas.
+    // A mod unlocks by item counts, is listed, shows its info and, bought, doubles the Grandmas.
     [Fact]
     public void ModUnlocksIsListedAndBuyingItAppliesIt()
     {
@@ -166,7 +166,7 @@ public class CoreJobsTests : GameTest
         Assert.DoesNotContain(Play("show ModsDialog"), l => l.EndsWith("] Singing Grandmas"));
     }
 
-    // Job 8: a powerup bought with coins runs its timer and doubles taps; short of coins opens the coin shop.
+    // A powerup bought with coins runs its timer and doubles taps; short of coins opens the coin shop.
     [Fact]
     public void PowerupBoughtWithCoinsRunsItsTimerAndShortOfCoinsOpensTheShop()
     {
@@ -187,7 +187,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(0, Data.PowerupTimers[3]);
     }
 
-    // Job 15: a save with shorter lists (an older version) is padded to the current sizes.
+    // A save with shorter lists (an older version) is padded to the current sizes.
     [Fact]
     public void LoadingAShortSavePadsItsLists()
     {
@@ -212,7 +212,7 @@ public class CoreJobsTests : GameTest
         Assert.Equal(AchsManager.GetAchievementsCount(), Data.AchievementUnlocks.Count);
     }
 
-    // Job 15: the game saves itself every 15 seconds, a save read back gives the same game data, and a restart picks it up.
+    // The game saves itself every 15 seconds, a save read back gives the same game data, and a restart picks it up.
     [Fact]
     public void AutosaveEveryFifteenSecondsAndReload()
     {

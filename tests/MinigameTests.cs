@@ -7,9 +7,9 @@ using UnityEngine.UI;
 using Xunit;
 using Random = UnityEngine.Random;
 
-public class MinigameJobsTests : GameTest
+public class MinigameTests : GameTest
 {
-    public MinigameJobsTests()
+    public MinigameTests()
     {
         Play("IntroDialog.Show 0", "wait 0.1");
         for (int i = 0; i < Data.AchievementUnlocks.Count; i++)
