@@ -374,7 +374,7 @@ public class AchsManager
 		#endregion
 		
 		#region Misc
-		new Achievement( eAchievementType.Misc, 0,    500,           10,    "Done your bit for humanity" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Rated,    500,           10,    "Done your bit for humanity" ),
 		#endregion
 		
 		#region Lives
@@ -385,14 +385,14 @@ public class AchsManager
 		#endregion
 		
 		#region Misc 2
-		new Achievement( eAchievementType.Misc, 1,    0,           30,    "5th evolution" ),
-		new Achievement( eAchievementType.Misc, 2,    0,           50,    "6th evolution" ),
-		new Achievement( eAchievementType.Misc, 3,    10,          20,    "Fate shines on you" ),
-		new Achievement( eAchievementType.Misc, 4,    0,           50,    "Free coins" ),
-		new Achievement( eAchievementType.Misc, 5,    0,            5,    "One armed bandit" ),
-		new Achievement( eAchievementType.Misc, 6,    0,           25,    "Memory master" ),
-		new Achievement( eAchievementType.Misc, 7,    0,		     50,    "Munch munch" ),
-		new Achievement( eAchievementType.Misc, 8,    0,     		100,    "Pole dancer" )
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Evo5,    0,           30,    "5th evolution" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Evo6,    0,           50,    "6th evolution" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.FortuneCard,    10,          20,    "Fate shines on you" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.HiLoCard,    0,           50,    "Free coins" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Bandit,    0,            5,    "One armed bandit" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Memory,    0,           25,    "Memory master" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Munch,    0,		     50,    "Munch munch" ),
+		new Achievement( eAchievementType.Misc, (int)eMiscAchievement.Pole,    0,     		100,    "Pole dancer" )
 		#endregion
 	};
 	#endregion
@@ -444,15 +444,15 @@ public class AchsManager
 			case eAchievementType.Misc:
 				switch (achievement.Target)
 				{
-					case 0: return "Thanks for doing your bit!";
-					case 1: return "Five simultaneous evolutions unlocked!";
-					case 2: return "Six simultaneous evolutions unlocked!";
-					case 3: return "Unlocked fortune card game!";
-					case 4: return "Unlocked hi-lo card game!";
-					case 5: return "Unlocked the one arm bandit!";
-					case 6: return "Unlocked memory master!";
-					case 7: return "Unlocked cookie munch!";
-					case 8: return "Unlocked granny pole dancing training!";
+					case (int)eMiscAchievement.Rated: return "Thanks for doing your bit!";
+					case (int)eMiscAchievement.Evo5: return "Five simultaneous evolutions unlocked!";
+					case (int)eMiscAchievement.Evo6: return "Six simultaneous evolutions unlocked!";
+					case (int)eMiscAchievement.FortuneCard: return "Unlocked fortune card game!";
+					case (int)eMiscAchievement.HiLoCard: return "Unlocked hi-lo card game!";
+					case (int)eMiscAchievement.Bandit: return "Unlocked the one arm bandit!";
+					case (int)eMiscAchievement.Memory: return "Unlocked memory master!";
+					case (int)eMiscAchievement.Munch: return "Unlocked cookie munch!";
+					case (int)eMiscAchievement.Pole: return "Unlocked granny pole dancing training!";
 				}
 					break;
 		}
@@ -467,7 +467,7 @@ public class AchsManager
 	public static void CheckforAchievementUnlocks()
 	{
 		// Get some generic data
-		var itemCount = UpgradesManager.GetTotalUpgradesOwned();
+		var upgradesCount = UpgradesManager.GetTotalUpgradesOwned();
 		int modsCount = ModsManager.GetTotalModsOwned();
 		bool awarded = false;
 
@@ -515,7 +515,7 @@ public class AchsManager
 						break;
 
 					case eAchievementType.UpgradesCount:
-						if (itemCount >= achItem.Threshold1)
+						if (upgradesCount >= achItem.Threshold1)
 							fire = true;
 						break;
 
@@ -542,8 +542,8 @@ public class AchsManager
 					case eAchievementType.Lives:
 						double nextCost = EvolutionManager.GetNextEvolutionCost();
 						double costProgress = data.TotalCookies > nextCost ? nextCost : data.TotalCookies;
-						double actualProgress = (nextCost - costProgress) / nextCost;
-						double lifeScore = 1e9 * data.CurrentEvolution + 1e9 * (1 - actualProgress);
+						double remainingProgress = (nextCost - costProgress) / nextCost;
+						double lifeScore = 1e9 * data.CurrentEvolution + 1e9 * (1 - remainingProgress);
 						if (lifeScore >= achItem.Threshold1)
 							fire = true;
 						break;
@@ -551,49 +551,49 @@ public class AchsManager
 					case eAchievementType.Misc:
 						switch (achItem.Target)
 						{
-							case 1:
+							case (int)eMiscAchievement.Evo5:
 								if (data.CurrentEvolution >= 4)
 								{
 									fire = true;
 								}
 								break;
-							case 2:
+							case (int)eMiscAchievement.Evo6:
 								if (data.CurrentEvolution >= 15)
 								{
 									fire = true;
 								}
 								break;
-							case 3:
+							case (int)eMiscAchievement.FortuneCard:
 								if (data.CurrentEvolution >= 2)
 								{
 									fire = true;
 								}
 								break;
-							case 4:
+							case (int)eMiscAchievement.HiLoCard:
 								if (data.CurrentEvolution >= 5)
 								{
 									fire = true;
 								}
 								break;
-							case 5:
+							case (int)eMiscAchievement.Bandit:
 								if (GameController.CPS >= 10)
 								{
 									fire = true;
 								}
 								break;
-							case 6:
+							case (int)eMiscAchievement.Memory:
 								if (data.CurrentEvolution >= 8)
 								{
 									fire = true;
 								}
 								break;
-							case 7:
+							case (int)eMiscAchievement.Munch:
 								if (data.CurrentEvolution >= 12)
 								{
 									fire = true;
 								}
 								break;
-							case 8:
+							case (int)eMiscAchievement.Pole:
 								if (data.CurrentEvolution >= 20)
 								{
 									fire = true;

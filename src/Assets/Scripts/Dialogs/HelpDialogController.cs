@@ -9,7 +9,7 @@ public class HelpDialogController : DialogController {
             this.RateButton.SetActive(false);
         } else {
             GameData gameData = Archon.Instance.GameData;
-            int r = AchsManager.FindWithTypeAndTarget(eAchievementType.Misc, 0);
+            int r = AchsManager.FindWithTypeAndTarget(eAchievementType.Misc, (int)eMiscAchievement.Rated);
             if (gameData.AchievementUnlocks[r]) {
                 this.RateButton.SetActive(false);
             }
@@ -19,7 +19,7 @@ public class HelpDialogController : DialogController {
     public void RatePressed() {
         RateApp.OpenRateApp();
 
-        int r = AchsManager.FindWithTypeAndTarget(eAchievementType.Misc, 0);
+        int r = AchsManager.FindWithTypeAndTarget(eAchievementType.Misc, (int)eMiscAchievement.Rated);
         AchsManager.AwardAchievement(r);
 
         this.RateButton.SetActive(false);

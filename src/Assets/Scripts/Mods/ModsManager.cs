@@ -322,7 +322,7 @@ public class ModsManager
 		double percentage_mod = 0f;
 		double additive_mod = 0f;
 		
-		if(item_id == 0)
+		if(item_id == eItem.Finger)
 		{
 			return cps;
 		}
