@@ -29,7 +29,7 @@ public class AchievementsDialogController : DialogController {
 			Transform item = Instantiate(this.Prefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 			item.transform.SetParent(this.Content);
 			item.transform.localScale = new Vector3(1f, 1f, 1f);
-			RectTransform r = (RectTransform)item.GetComponent<RectTransform>();
+			RectTransform r = item.GetComponent<RectTransform>();
 			r.anchoredPosition = new Vector3(x, height, 0f);
 			r.localPosition = new Vector3(r.localPosition.x, r.localPosition.y, 0f);
 

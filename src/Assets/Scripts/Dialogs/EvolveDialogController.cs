@@ -82,31 +82,31 @@ public class EvolveDialogController : DialogController {
         double need2 = EvolutionManager.GetNextEvolutionCost(gameData.CurrentEvolution + 2) - gameData.TotalCookies;
         double need3 = EvolutionManager.GetNextEvolutionCost(gameData.CurrentEvolution + 3) - gameData.TotalCookies;
 
-		string text2 = string.Empty;
+		string furtherEvolutionsText = string.Empty;
 		if (need1 <= 0) {
-			text2 += "You will evolve a 2nd time.\n";
+			furtherEvolutionsText += "You will evolve a 2nd time.\n";
 		} else {
-			text2 += "To evolve 2 times you will need an additional " + Utils.NumberToString(need1, false) + " cookies.\n";
+			furtherEvolutionsText += "To evolve 2 times you will need an additional " + Utils.NumberToString(need1, false) + " cookies.\n";
 		}
 
 		if (need2 <= 0) {
-			text2 += "You will evolve a 3rd time.\n";
+			furtherEvolutionsText += "You will evolve a 3rd time.\n";
 		} else {
-			text2 += "To evolve 3 times you will need an additional " + Utils.NumberToString(need2, false) + " cookies.\n";
+			furtherEvolutionsText += "To evolve 3 times you will need an additional " + Utils.NumberToString(need2, false) + " cookies.\n";
 		}
 
         if (need3 <= 0) {
-			text2 += "You will evolve a 4th time.\n";
+			furtherEvolutionsText += "You will evolve a 4th time.\n";
 		} else {
-			text2 += "To evolve 4 times you will need an additional " + Utils.NumberToString(need3, false) + " cookies.\n";
+			furtherEvolutionsText += "To evolve 4 times you will need an additional " + Utils.NumberToString(need3, false) + " cookies.\n";
 		}
 
         if (gameData.CurrentEvolution >= 4) {
             double need4 = EvolutionManager.GetNextEvolutionCost(gameData.CurrentEvolution + 4) - gameData.TotalCookies;
             if (need4 <= 0) {
-			    text2 += "You will evolve a 5th time.\n";
+			    furtherEvolutionsText += "You will evolve a 5th time.\n";
 		    } else {
-			    text2 += "To evolve 5 times you will need an additional " + Utils.NumberToString(need4, false) + " cookies.\n";
+			    furtherEvolutionsText += "To evolve 5 times you will need an additional " + Utils.NumberToString(need4, false) + " cookies.\n";
 
             }
         }
@@ -114,14 +114,14 @@ public class EvolveDialogController : DialogController {
         if (gameData.CurrentEvolution >= 15) {
             double need5 = EvolutionManager.GetNextEvolutionCost(gameData.CurrentEvolution + 5) - gameData.TotalCookies;
             if (need5 <= 0) {
-			    text2 += "You will evolve a 6th time.\n";
+			    furtherEvolutionsText += "You will evolve a 6th time.\n";
 		    } else {
-			    text2 += "To evolve 6 times you will need an additional " + Utils.NumberToString(need5, false) + " cookies.\n";
+			    furtherEvolutionsText += "To evolve 6 times you will need an additional " + Utils.NumberToString(need5, false) + " cookies.\n";
 
             }
         }
 
-		this.Description.text += text2;
+		this.Description.text += furtherEvolutionsText;
 
 		this.Count = 0;
 	}

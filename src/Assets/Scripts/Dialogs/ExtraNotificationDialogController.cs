@@ -44,7 +44,7 @@ public class ExtraNotificationDialogController : MonoBehaviour {
 	void Update () {
 		if (this.Moving) {
 			float w = 901f;
-			this.CurrentTime += Time.deltaTime * ((float)this.Direction) * 4f;
+			this.CurrentTime += Time.deltaTime * this.Direction * 4f;
 			if (this.CurrentTime > 1f) {
 				this.CurrentTime = 1f;
 				this.Moving = false;

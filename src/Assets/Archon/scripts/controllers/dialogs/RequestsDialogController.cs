@@ -76,11 +76,11 @@ public class RequestsDialogController : DialogController
         FacebookManager fm = Archon.Instance.FacebookManager;
         this.Items = new List<RequestController>();
 
-        int get_count = fm.AppRequests.Count;
+        int count = fm.AppRequests.Count;
 
         // Start from the bottom
-        float starty = ((float)get_count / 2f - 1 + 0.5f) * 149; // formula for even number of boxes
-        for (int i = 0; i < get_count; i++)
+        float starty = ((float)count / 2f - 1 + 0.5f) * 149; // formula for even number of boxes
+        for (int i = 0; i < count; i++)
         {
             // Make details button
             Transform t = Instantiate(this.Prefab, new Vector3(0, 0, 0), Quaternion.Euler(0, 0, 0));
@@ -97,7 +97,7 @@ public class RequestsDialogController : DialogController
             starty -= 149;
         }
         // Offset content
-        this.Content.sizeDelta += new Vector2(0, (float)get_count * 149 - this.Content.rect.height);
+        this.Content.sizeDelta += new Vector2(0, (float)count * 149 - this.Content.rect.height);
 
         this.RefreshValues();
     }
@@ -111,7 +111,7 @@ public class RequestsDialogController : DialogController
         if (this.Items == null)
             return;
 
-        for (int get_count = fm.AppRequests.Count, i = 0; i < get_count; i++)
+        for (int count = fm.AppRequests.Count, i = 0; i < count; i++)
         {
             RequestController uc = this.Items[i];
             uc.Set(fm.AppRequests[i]);

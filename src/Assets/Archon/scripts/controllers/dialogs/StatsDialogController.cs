@@ -31,7 +31,7 @@ public class StatsDialogController : DialogController
         double temp = -2 + 12 * evo_progress; // [-2*C, 10*C]
         double arctic = 10 * (1 - evo_progress); // [10m (already at 7.5),0m]
         double sea = 500.0f * evo_progress; // [500mm, 0mm]
-        double sea2 = 1e+9 * (1f - evo_progress);
+        double lives_saved = 1e+9 * (1f - evo_progress);
 
         sb.Append("<b><size=40><color=black>GENERAL</color></size></b>\n");
         sb.Append("<b>Total evolutions:</b> " + Utils.NumberToString(gd.CurrentEvolution) + ".\n");
@@ -50,7 +50,7 @@ public class StatsDialogController : DialogController
         sb.Append("<b>Items cost reduction:</b> " + (EvolutionManager.GetItemCostReduction(0) * 100).ToString("0.###")+ "%.\n");
         sb.Append("<b>Upgrades cost reduction:</b> " + (EvolutionManager.GetUpgradeCostReduction(0) * 100).ToString("0.###") + "%.\n");
         sb.Append("<b>Mods cost reduction:</b> " + (EvolutionManager.GetModCostReduction(0) * 100).ToString("0.###") + "%.\n");
-        sb.Append("<b>Lifetime lives saved:</b> " + Utils.NumberToString(1e+9 * gd.CurrentEvolution + sea2) + ".\n");
+        sb.Append("<b>Lifetime lives saved:</b> " + Utils.NumberToString(1e+9 * gd.CurrentEvolution + lives_saved) + ".\n");
 
         
         sb.Append("\n<b><size=40><color=black>IN CURRENT EVOLUTION</color></size></b>\n");
@@ -72,7 +72,7 @@ public class StatsDialogController : DialogController
         sb.Append("<b>Arctic sea ice minimum:</b> " + arctic.ToString("0..###") + " million sq km\n");
         sb.Append("<b>Sea height variation:</b> " + sea.ToString("0..###") + " mm\n");
         
-        sb.Append("<b>Lives saved:</b> " + Utils.NumberToString(sea2) + "\n");
+        sb.Append("<b>Lives saved:</b> " + Utils.NumberToString(lives_saved) + "\n");
         
 
 

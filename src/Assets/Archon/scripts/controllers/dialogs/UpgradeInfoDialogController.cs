@@ -21,7 +21,7 @@ public class UpgradeInfoDialogController : DialogController
             this.Cost.text = "Cost: " + Utils.NumberToString(UpgradesManager.GetUpgradeCost(ID), true);
 
             int iitem = (int)UpgradesManager.GetUpgradeItem(this.ID);
-            int ilevel = (int)UpgradesManager.GetUpgradeLevel(this.ID);
+            int ilevel = UpgradesManager.GetUpgradeLevel(this.ID);
             string tooltip = "<b>Upgrade " + ItemsManager.GetItem(iitem).Name + " level " + ilevel + "</b>\r\n\r\n";
 
             tooltip += u.Description;
