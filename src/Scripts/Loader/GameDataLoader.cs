@@ -81,7 +81,7 @@ public class GameDataOld1
 
     public void FixLists()
     {
-        int dif = 13 - ItemCounts.Count;
+        int dif = ItemsManager.MAX_ITEMS - ItemCounts.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
@@ -90,7 +90,7 @@ public class GameDataOld1
             }
         }
 
-        dif = 13 - ItemUnlocks.Count;
+        dif = ItemsManager.MAX_ITEMS - ItemUnlocks.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
@@ -99,7 +99,7 @@ public class GameDataOld1
             }
         }
 
-        dif = 13 - ItemCookiesProduced.Count;
+        dif = ItemsManager.MAX_ITEMS - ItemCookiesProduced.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)

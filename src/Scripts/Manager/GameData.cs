@@ -91,7 +91,7 @@ public class GameData
 
     public void FixLists()
     {
-        int dif = 13 - ItemCounts.Count;
+        int dif = ItemsManager.MAX_ITEMS - ItemCounts.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
@@ -100,7 +100,7 @@ public class GameData
             }
         }
 
-        dif = 13 - ItemUnlocks.Count;
+        dif = ItemsManager.MAX_ITEMS - ItemUnlocks.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
@@ -109,7 +109,7 @@ public class GameData
             }
         }
 
-        dif = 13 - ItemCookiesProduced.Count;
+        dif = ItemsManager.MAX_ITEMS - ItemCookiesProduced.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)
@@ -119,7 +119,7 @@ public class GameData
         }
 
         int upgrade_count = UpgradesManager.GetUpgradesCount();
-        dif = 13 - Upgrades.Count;
+        dif = ItemsManager.MAX_ITEMS - Upgrades.Count;
         if (dif > 0)
         {
             for (int i = 0; i < dif; ++i)

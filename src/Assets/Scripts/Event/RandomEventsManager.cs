@@ -443,10 +443,10 @@ public class RandomEventsManager {
         TimeSpan diff = DateTime.Now - new DateTime(2017, 1, 1, 0, 0, 0);
         int hrs = 0;
 
-        int minutes = Archon.WebOnly ? 6 : 12; // Every 6 hours on web 12 hours on device
+        int minHours = Archon.WebOnly ? 6 : 12; // Every 6 hours on web 12 hours on device
         if (lastHiLoTime == 0)
         {
-            hrs = minutes;
+            hrs = minHours;
         }
         else
         {
@@ -454,7 +454,7 @@ public class RandomEventsManager {
         }
 
         // Check if we can show
-        if (hrs >= minutes )
+        if (hrs >= minHours )
         {
             // Show button
             GameController.HiLoButton.SetActive(true);
@@ -498,10 +498,10 @@ public class RandomEventsManager {
         TimeSpan diff = DateTime.Now - new DateTime(2017, 1, 1, 0, 0, 0);
         int hrs = 0;
 
-        int minutes = Archon.WebOnly ? 4 : 8; // Every 4 hours on web 8 hours on device
+        int minHours = Archon.WebOnly ? 4 : 8; // Every 4 hours on web 8 hours on device
         if (lastMemTime == 0)
         {
-            hrs = minutes;
+            hrs = minHours;
         }
         else
         {
@@ -509,7 +509,7 @@ public class RandomEventsManager {
         }
 
         // Check if we can show
-        if (hrs >= minutes )
+        if (hrs >= minHours )
         {
             // Show button
             GameController.MemoryGameButton.SetActive(true);
@@ -553,10 +553,10 @@ public class RandomEventsManager {
         TimeSpan diff = DateTime.Now - new DateTime(2017, 1, 1, 0, 0, 0);
         int hrs = 0;
 
-        int minutes = Archon.WebOnly ? 4 : 8; // min every 8 hours on device, every 4 hours on web
+        int minHours = Archon.WebOnly ? 4 : 8; // min every 8 hours on device, every 4 hours on web
         if (lastMunchTime == 0)
         {
-            hrs = minutes;
+            hrs = minHours;
         }
         else
         {
@@ -564,7 +564,7 @@ public class RandomEventsManager {
         }
 
         // Check if we can show
-        if (hrs >= minutes )
+        if (hrs >= minHours )
         {
             // Show button
             GameController.MunchGameButton.SetActive(true);
@@ -608,10 +608,10 @@ public class RandomEventsManager {
         TimeSpan diff = DateTime.Now - new DateTime(2017, 1, 1, 0, 0, 0);
         int hrs = 0;
 
-        int minutes = Archon.WebOnly ? 8 : 16; // min every 16 hours on device, every 8 hours on web
+        int minHours = Archon.WebOnly ? 8 : 16; // min every 16 hours on device, every 8 hours on web
         if (lastTime == 0)
         {
-            hrs = minutes;
+            hrs = minHours;
         }
         else
         {
@@ -619,7 +619,7 @@ public class RandomEventsManager {
         }
 
         // Check if we can show
-        if (hrs >= minutes)
+        if (hrs >= minHours)
         {
             // Show button
             GameController.PoleGameButton.SetActive(true);
