@@ -743,22 +743,22 @@ public class GameController : MonoBehaviour
         data.PlayTime += dt;
         RunningTime += real_dt;
 
-        float temp_session_timer = SessionTime;
+        float prev_session_time = SessionTime;
         SessionTime += dt;
-        if (temp_session_timer < 60f && SessionTime >= 60f)
+        if (prev_session_time < 60f && SessionTime >= 60f)
         {
             HintManager.ShowHint(HintManager.eHint.Invite);
         }
-        if (temp_session_timer < 300f && SessionTime >= 300f)
+        if (prev_session_time < 300f && SessionTime >= 300f)
         {
             HintManager.ShowHint(HintManager.eHint.Powerups);
         }
-        if (Archon.WebOnly && temp_session_timer < 240f && SessionTime >= 240f)
+        if (Archon.WebOnly && prev_session_time < 240f && SessionTime >= 240f)
         {
             RandomEventsManager.StartCookieShower(Canvas);
             ShowExtraNotification(0, "Cookie Shower! Catch the cookies before they escape!");
         }
-        if ((data.CurrentEvolution > 0) && temp_session_timer < 320f && SessionTime >= 320f)
+        if ((data.CurrentEvolution > 0) && prev_session_time < 320f && SessionTime >= 320f)
         {
             RandomEventsManager.StartUFO();
             ShowExtraNotification(0, "UFO! Catch the UFO before it goes home!");
@@ -882,8 +882,8 @@ public class GameController : MonoBehaviour
         GameData data = Archon.Instance.GameData;
         double new_cookies = UpgradesManager.ApplyUpgrade(eItem.Finger, data.CookieMultiplier);
         new_cookies = ModsManager.ApplyTapMod(new_cookies);
-        if (data.PowerupTimers[2] > 0) new_cookies = new_cookies * 2;
-        if (data.PowerupTimers[3] > 0) new_cookies = new_cookies * 10;
+        if (data.PowerupTimers[(int)ePowerup.CookieApprentice] > 0) new_cookies = new_cookies * 2;
+        if (data.PowerupTimers[(int)ePowerup.CookieMaster] > 0) new_cookies = new_cookies * 10;
 
         data.TappedCookies += new_cookies;
         data.LifetimeCookiesTapped += new_cookies;
@@ -1420,14 +1420,14 @@ public class GameController : MonoBehaviour
         GameData data = Archon.Instance.GameData;
 
         double save_from_powerups = 0;
-        if (data.PowerupTimers[10] == -100f)
+        if (data.PowerupTimers[(int)ePowerup.EvolutionProtection] == -100f)
         {
-            data.PowerupTimers[10] = 0.001f;
+            data.PowerupTimers[(int)ePowerup.EvolutionProtection] = 0.001f;
             save_from_powerups += data.Cookies;
         }
-        else if (data.PowerupTimers[9] == -100f)
+        else if (data.PowerupTimers[(int)ePowerup.EvolutionInsurance] == -100f)
         {
-            data.PowerupTimers[9] = 0.001f;
+            data.PowerupTimers[(int)ePowerup.EvolutionInsurance] = 0.001f;
             save_from_powerups += data.Cookies * 0.3;
         }
 
@@ -1670,7 +1670,7 @@ public class GameController : MonoBehaviour
             Archon.Instance.GameData.LoggedInBefore = true;
             data.CoinBalance += 10f;
             UpdateCookies(true, 0.0f, 500f);
-            PowerupsManager.AwardPowerup(2);
+            PowerupsManager.AwardPowerup((int)ePowerup.CookieApprentice);
 
             if (!PowerupButtonPulse.gameObject.activeSelf)
             {
