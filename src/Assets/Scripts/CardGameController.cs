@@ -61,9 +61,9 @@ public class CardGameController : DialogController
 		
 		var available = new System.Collections.Generic.List<eItem>();
 		int index = 0;
-		foreach (var item in data.ItemUnlocks)
+		foreach (var unlocked in data.ItemUnlocks)
 		{
-			if (item) available.Add((eItem)index);
+			if (unlocked) available.Add((eItem)index);
 			index++;
 		}
 

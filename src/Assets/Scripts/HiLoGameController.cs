@@ -39,7 +39,7 @@ public class HiLoGameController : DialogController
         for (int i = 1; i < Fronts.Length; i++)
             Fronts[i].SetActive(false);
 
-        LastChosen = UnityEngine.Random.Range(0, 13);
+        LastChosen = UnityEngine.Random.Range(0, ItemsManager.MAX_ITEMS);
         CardController cc = Cards[Current].GetComponent<CardController>();
         cc.Set((eItem)LastChosen, Coins[Current].ToString());
         Fronts[Current].SetActive(true);
@@ -50,9 +50,9 @@ public class HiLoGameController : DialogController
 	{
         Current++;
 
-        int chosen = UnityEngine.Random.Range(0, 13);
+        int chosen = UnityEngine.Random.Range(0, ItemsManager.MAX_ITEMS);
 
-        if (chosen == LastChosen) chosen = UnityEngine.Random.Range(0, 13);
+        if (chosen == LastChosen) chosen = UnityEngine.Random.Range(0, ItemsManager.MAX_ITEMS);
 
         CardController cc = Cards[Current].GetComponent<CardController>();
         cc.Set((eItem)chosen, Coins[Current].ToString());
@@ -77,9 +77,9 @@ public class HiLoGameController : DialogController
 	{
         Current++;
 
-        int chosen = UnityEngine.Random.Range(0, 13);
+        int chosen = UnityEngine.Random.Range(0, ItemsManager.MAX_ITEMS);
 
-        if (chosen == LastChosen) chosen = UnityEngine.Random.Range(0, 13);
+        if (chosen == LastChosen) chosen = UnityEngine.Random.Range(0, ItemsManager.MAX_ITEMS);
 
         CardController cc = Cards[Current].GetComponent<CardController>();
         cc.Set((eItem)chosen, Coins[Current].ToString());

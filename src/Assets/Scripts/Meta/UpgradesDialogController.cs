@@ -36,7 +36,7 @@ public class UpgradesDialogController : DialogController
                 total_items_with_upgrades++;
             }
         }
-        float vert_position = (float)(total_items_with_upgrades / 2.0f - 1.0f + 0.5f) * 149.0f;
+        float vert_position = (total_items_with_upgrades / 2.0f - 1.0f + 0.5f) * 149.0f;
 
         int upgrade_level_base = 0;
         for (int i = 0; i < ItemsManager.MAX_ITEMS; i++)
@@ -46,7 +46,7 @@ public class UpgradesDialogController : DialogController
 
             if (current_level < max_levels)
             {
-                Transform item = (Transform)GameObject.Instantiate(UpgradePrefab, new Vector3(0, 0, 0),
+                Transform item = GameObject.Instantiate(UpgradePrefab, new Vector3(0, 0, 0),
                     Quaternion.Euler(0, 0, 0));
                 item.transform.SetParent(Content);
                 item.transform.localScale = new Vector3(1, 1, 1);
