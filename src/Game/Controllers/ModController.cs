@@ -73,8 +73,8 @@ public class ModController : MonoBehaviour {
       } else {
         var item = ItemsManager.GetItem((int)mod.MainItem);
         if (mod.MainItem != mod.MinorItem && mod.MinorItem != eItem.Invalid) {
-          var item2 = ItemsManager.GetItem((int)mod.MinorItem);
-          Upgrade.text = "OWN " + mod.MainUnlockCount.ToString() + " " + item.Name.ToUpper() + "S AND " + mod.MinorUnlockCount.ToString() + " " + item2.Name.ToUpper() + "S TO UNLOCK.";
+          var minorItem = ItemsManager.GetItem((int)mod.MinorItem);
+          Upgrade.text = "OWN " + mod.MainUnlockCount.ToString() + " " + item.Name.ToUpper() + "S AND " + mod.MinorUnlockCount.ToString() + " " + minorItem.Name.ToUpper() + "S TO UNLOCK.";
         } else {
           Upgrade.text = "OWN " + mod.MainUnlockCount.ToString() + " " + item.Name.ToUpper() + "S TO UNLOCK.";
         }

@@ -43,7 +43,7 @@ public class ReelsGameController : DialogController {
   }
 
   public void StartGame() {
-    int c = 13;
+    int c = ItemsManager.MAX_ITEMS;
     for (int r = 0; r < 5; ++r) {
       for (int i = 0; i < c; ++i) {
         Prizes[c * r + i] = i;
@@ -90,8 +90,7 @@ public class ReelsGameController : DialogController {
     BalanceText.text = gameData.CoinBalance.ToString();
     Archon.Instance.SaveGame();
 
-    int value = Archon.WebOnly ? 3 : 5;
-    bool win = UnityEngine.Random.Range(0, value) == 0;
+    bool win = UnityEngine.Random.Range(0, Archon.WebOnly ? 3 : 5) == 0;
     if (win) {
       Prize = GetWin(UnityEngine.Random.Range(0, GetChanceRange()));
     } else Prize = -1;
@@ -133,11 +132,11 @@ public class ReelsGameController : DialogController {
       if (which == 0) AudioManager.Instance.PlaySound(AudioManager.SFX_REEL_WIN);
     }
 
-    var source = AudioManager.Instance.PlaySound(AudioManager.SFX_REEL_STOP);
+    AudioManager.Instance.PlaySound(AudioManager.SFX_REEL_STOP);
   }
 
   public void SetReels(int[] indices) {
-    int count = 13;
+    int count = ItemsManager.MAX_ITEMS;
     for (int r = 0; r < 5; ++r) {
       float y = 256.0f;
       int i = indices[r];
@@ -149,13 +148,13 @@ public class ReelsGameController : DialogController {
 
         y -= 256.0f;
         i++;
-        if (i >= 13) i = 0;
+        if (i >= count) i = 0;
       }
     }
   }
 
   private int FindPrize(int which, int prize) {
-    int count = 13;
+    int count = ItemsManager.MAX_ITEMS;
     for (int i = 0; i < count; ++i) {
       if (Prizes[which * count + i] == prize) return i;
     }
@@ -163,7 +162,7 @@ public class ReelsGameController : DialogController {
   }
 
   public void SetReelToPrize(int which, int prize) {
-    int count = 13;
+    int count = ItemsManager.MAX_ITEMS;
     float y = 256.0f;
     if (prize < 0) {
       prize = UnityEngine.Random.Range(0, count);
@@ -184,7 +183,7 @@ public class ReelsGameController : DialogController {
 
       y -= 256.0f;
       i++;
-      if (i >= 13) i = 0;
+      if (i >= count) i = 0;
     }
   }
 
@@ -192,7 +191,7 @@ public class ReelsGameController : DialogController {
     if (!Playing) return;
 
     // do spin
-    int count = 13;
+    int count = ItemsManager.MAX_ITEMS;
     for (int r = 0; r < 5; ++r) {
       if (Spinning[r]) {
         for (int i = 0; i < 3; ++i) {

@@ -19,7 +19,7 @@ public class ObjectPool
 	{
 		for( int i = 0; i < count; i++ )
 		{
-			Transform obj = GameObject.Instantiate( _Prefab, new Vector3( 0, 0, 0 ), Quaternion.Euler( 0, 0, 0 ) ) as Transform;
+			Transform obj = GameObject.Instantiate( _Prefab, new Vector3( 0, 0, 0 ), Quaternion.Euler( 0, 0, 0 ) );
 			obj.gameObject.SetActive( false );
 			_Objects.Add( obj );
 
@@ -37,7 +37,7 @@ public class ObjectPool
 				return obj;
 			}
 		}
-		Transform new_obj = GameObject.Instantiate( _Prefab, new Vector3( 0, 0, 0 ), Quaternion.Euler( 0, 0, 0 ) ) as Transform;
+		Transform new_obj = GameObject.Instantiate( _Prefab, new Vector3( 0, 0, 0 ), Quaternion.Euler( 0, 0, 0 ) );
 		new_obj.gameObject.SetActive( true );
 		new_obj.SetParent( parent );
 		_Objects.Add( new_obj );
