@@ -14,6 +14,12 @@ public class DataServer
 	private static string _Url2 = "https://dataserver.example/node2/";
 	private static int[] Shuffles = new int[] { 0x00, 0x00, 0x00, 0x00 /* SHUFFLE_KEY_PLACEHOLDER */ };
 
+	// The server's URL with its port after the host
+	private static string UrlWithPort( string url )
+	{
+		return new UriBuilder( url ) { Port = int.Parse( _Port ) }.ToString();
+	}
+
 	public static void SetGameData( MonoBehaviour controller, string user, byte[] data, bool use_second, Action<bool> OnSubmitted )
 	{
 		if( string.IsNullOrEmpty( user ) || data == null )
@@ -47,11 +53,11 @@ public class DataServer
 		UnityWebRequest www;
 		if( use_second )
 		{
-			www = UnityWebRequest.Post( new UriBuilder( _Url2 ) { Port = int.Parse( _Port ) }.ToString(), base64 );
+			www = UnityWebRequest.Post( UrlWithPort( _Url2 ), base64 );
 		}
 		else
 		{
-			www = UnityWebRequest.Post( new UriBuilder( _Url ) { Port = int.Parse( _Port ) }.ToString(), base64 );
+			www = UnityWebRequest.Post( UrlWithPort( _Url ), base64 );
 		}
 
 		yield return www.Send();
@@ -171,11 +177,11 @@ public class DataServer
 		UnityWebRequest www;
 		if( use_second )
 		{
-			www = UnityWebRequest.Post( new UriBuilder( _Url2 ) { Port = int.Parse( _Port ) }.ToString(), base64 );
+			www = UnityWebRequest.Post( UrlWithPort( _Url2 ), base64 );
 		}
 		else
 		{
-			www = UnityWebRequest.Post( new UriBuilder( _Url ) { Port = int.Parse( _Port ) }.ToString(), base64 );
+			www = UnityWebRequest.Post( UrlWithPort( _Url ), base64 );
 		}
 		yield return www.Send();
 		if( www.isNetworkError )
